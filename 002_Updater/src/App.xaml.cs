@@ -1,0 +1,41 @@
+using System;
+using System.Windows;
+
+namespace Updater
+{
+    /// <summary>
+    /// App.xaml 的交互逻辑
+    /// </summary>
+    public partial class App : Application
+    {
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            try
+            {
+                UpdateLog.GetLog().WriteLog("Updater Started");
+
+                string downLoadUrl = string.Empty;
+                string windowType = string.Empty;
+                long storeId = 0;
+                if (e.Args.Length >= 2)
+                {
+                    downLoadUrl = e.Args[0];
+                    windowType = e.Args[1];
+                }
+                if (e.Args.Length >= 3)
+                {
+                    string storeparam = e.Args[2];
+                    if (!string.IsNullOrEmpty(storeparam))
+                    {
+                        storeId = Convert.ToInt32(storeparam);
+                    }
+                }
+                MainWindow main = new MainWindow(downLoadUrl,windowType,storeId);
+                main.Show();
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+    }
+}
