@@ -1,0 +1,44 @@
+using System.IO;
+using System.Net;
+using System.Runtime.Serialization.Json;
+using LORVETRO.Common.Log;
+using LORVETRO.Trade.Interface;
+
+namespace LORVETRO.Trade.Imp
+{
+    /// <summary>
+    /// HTTP 交易：请求以 DataContract JSON POST 到 服务地址 + "phar!命令.ft"，应答 JSON 解析进 rsp。
+    /// </summary>
+    public class TradeImpBase : ITradeInterface
+    {
+        /// <summary>
+        /// 返回 0 表示调用走通；服务端返回错误状态时返回该 HTTP 状态码，rsp 不变。连不上服务或应答无法解析时抛出异常。
+        /// </summary>
+        public int ExcTrade<TReq, TRsp>(string serviceName, string commandName, TReq req, ref TRsp rsp)
+        {
+            string url = RequestCachData.Instance.ServiceUrls[serviceName] + "phar!" + commandName + ".ft";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.ContentType = "application/json;charset=UTF-8";
+            request.Timeout = 15000;
+            try
+            {
+                using (Stream body = request.GetRequestStream())
+                {
+                    new DataContractJsonSerializer(req.GetType()).WriteObject(body, req);
+                }
+                using (WebResponse response = request.GetResponse())
+                using (Stream body = response.GetResponseStream())
+                {
+                    rsp = (TRsp)new DataContractJsonSerializer(typeof(TRsp)).ReadObject(body);
+                }
+                return 0;
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse)
+            {
+                FTLog.Instance.WriteLog(url + " 调用失败", ex);
+                return (int)((HttpWebResponse)ex.Response).StatusCode;
+            }
+        }
+    }
+}

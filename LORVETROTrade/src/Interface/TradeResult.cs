@@ -1,0 +1,7 @@
+namespace LORVETRO.Trade.Interface
+{
+    public static class TradeResult
+    {
+        public const int Success = 0;
+    }
+}
