@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LORVETRO.Trade;
-using FT.Common;
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 using LORVETRO.Domain;
 using LORVETRO.Trade.Interface;
-using FT.APP.IocFactory;
+using LORVETRO.APP.IocFactory;
 using LORVETRO.Trade.Imp;
 using System.Threading;
 using LORVETRO.Trade.APPMWebService.Entries;
+using RequestEntry = LORVETRO.Trade.APPMWebService.Entries.RequestEntry;
+using ResponseEntry = LORVETRO.Trade.APPMWebService.Entries.ResponseEntry;
+using SysPara = LORVETRO.Domain.SysPara;
 
 namespace LORVETRO.Trade.APPMWebServiceImp
 {
@@ -166,7 +168,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
             RequestEntry.getAllDoctorStatusReq req = new RequestEntry.getAllDoctorStatusReq();
             req.type = type;
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "GetAllDoctorStatus", req, ref rsp);
@@ -200,7 +202,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
             RequestEntry.getAllDoctorStatusReq req = new RequestEntry.getAllDoctorStatusReq();
             req.type = type;
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "GetOnlineDoctorStatus", req, ref rsp);
@@ -238,7 +240,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             RequestEntry.GetDoctorsDetailReq req = new RequestEntry.GetDoctorsDetailReq();
             req.accounts = accounts;
 
-            ResponseEntry.Result<List<T>> rsp = new ResponseEntry.Result<List<T>>();
+            Result<List<T>> rsp = new Result<List<T>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "GetDoctorsDetail", req, ref rsp);
@@ -313,7 +315,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
             RequestEntry.TokenIdParam req = new RequestEntry.GetDoctorsDetailReq();
 
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "GetPayDoctorStatus", req, ref rsp);
@@ -527,7 +529,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
             RequestEntry.getAllDoctorStatusReq req = new RequestEntry.getAllDoctorStatusReq();
             req.type = type;
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "getSdMedicareDoctor", req, ref rsp);
@@ -571,7 +573,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
                 return -103;
             }
             req.storeId = iStoreId;
-            ResponseEntry.Result<RequestEntry.DrugStore> rsp = new ResponseEntry.Result<RequestEntry.DrugStore>();
+            Result<RequestEntry.DrugStore> rsp = new Result<RequestEntry.DrugStore>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "getStoreInfoByStoreId", req, ref rsp);
@@ -602,7 +604,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
         /// when non-zero. It then returns -1002 for a null response and otherwise the server's
         /// result code. Exceptions map to -1001.
         /// </summary>
-        public int CallService<T>(string serviceName, String commondName, IRequestEntry req, ref ResponseEntry.Result<T> rsp)
+        public int CallService<T>(string serviceName, String commondName, IRequestEntry req, ref Result<T> rsp)
         {
             try
             {
@@ -671,7 +673,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             RequestEntry.getInsuranceDoctorsReq req = new RequestEntry.getInsuranceDoctorsReq();
             req.type = type;
             req.online = onlineType;
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "getInsuranceDoctors", req, ref rsp);
@@ -715,7 +717,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
             RequestEntry.GetByStoreIdReq req = new RequestEntry.GetByStoreIdReq();
             req.storeId = storeID;
-            ResponseEntry.Result<RequestEntry.StoreSupportCfg> rsp = new ResponseEntry.Result<RequestEntry.StoreSupportCfg>();
+            Result<RequestEntry.StoreSupportCfg> rsp = new Result<RequestEntry.StoreSupportCfg>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", "getStoreSupportCfg", req, ref rsp);
@@ -751,7 +753,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
         {
             ITradeInterface tradeInterface = TradeIocFactory.GetTradeServiceInstance(false) as ITradeInterface;
 
-            ResponseEntry.Result<List<ResponseEntry.DoctorStatus>> rsp = new ResponseEntry.Result<List<ResponseEntry.DoctorStatus>>();
+            Result<List<ResponseEntry.DoctorStatus>> rsp = new Result<List<ResponseEntry.DoctorStatus>>();
             try
             {
                 int ret = tradeInterface.ExcTrade("APPMWebService", commondCode, req, ref rsp);

@@ -2,7 +2,6 @@ using System;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.User;
 using JalriNix;
-using LORVETRO.Domain.Manager;
 using LORVETRO.Common.Log;
 using LORVETRO.Common.Reflex;
 using LORVETRO.Common.Utility;

@@ -3,7 +3,6 @@ using LORVETRO.Common.Reflex;
 using JalriNix;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.User;
-using LORVETRO.Domain.Manager;
 using LORVETRO.Common.Log;
 
 namespace LORVETRO.Bussiness.Manager.BusiImpFile

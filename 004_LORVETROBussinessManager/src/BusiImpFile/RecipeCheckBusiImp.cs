@@ -2,7 +2,6 @@ using LORVETRO.Common.Reflex;
 using JalriNix;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.User;
-using LORVETRO.Domain.Manager;
 
 namespace LORVETRO.Bussiness.Manager.BusiImpFile
 {

@@ -3,7 +3,6 @@ using LORVETRO.Common.Log;
 using JalriNix;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.User;
-using LORVETRO.Domain.Manager;
 using System.Web.Script.Serialization;
 
 namespace LORVETRO.Bussiness.Manager.BusiImpFile
