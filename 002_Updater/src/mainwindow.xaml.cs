@@ -275,6 +275,7 @@ namespace Updater
                     if (VersionCompare(currentVersion, v.version.Trim()) >= 0)
                     {
                         UpdateLog.GetLog().WriteLog("检测更新完成，本地已经是最新，本地版本:"+currentVersion+"，服务器版本:"+v.version);
+                        if (bStartProgram) StartMain(programeName);
                         bChecking = false;
                         return false;
                     }
@@ -465,7 +466,7 @@ namespace Updater
             }
 
             
-            string logStr = "自动更新，从" + nowVersion + "版本升级到" + fileVersion + "版本。";
+            string logStr = "自动更新，从" + currentVersion + "版本升级到" + fileVersion + "版本。";
             UpdateLog.GetLog().WriteLog("自动更新",logStr+ "用户取消了自动更新");
             this.Hide();
 
