@@ -58,7 +58,7 @@ namespace AppmServer
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine(e);
+                Console.Error.WriteLine("AppmServer: " + context.Request.Url.AbsolutePath + " failed: " + e.Message);
                 Answer(response, 500, new Dictionary<string, object> { { "resultCode", "-1" }, { "msg", e.Message } });
             }
             response.Close();
