@@ -1,4 +1,4 @@
-using FT.Common.Utility;
+using LORVETRO.Common.Utility;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 
 namespace LORVETRO.UI.View
 {

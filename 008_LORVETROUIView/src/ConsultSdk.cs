@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 
 namespace LORVETRO.UI.View
 {

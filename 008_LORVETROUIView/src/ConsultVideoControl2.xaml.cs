@@ -1,4 +1,3 @@
-using ConsultSdk;
 using LORVETRO.APP.IocFactory;
 using LORVETRO.Bussiness.VisualCall;
 using LORVETRO.Common.Log;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 
 using GalaSoft.MvvmLight.Threading;
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 
 namespace LORVETRO.UI.View
 {

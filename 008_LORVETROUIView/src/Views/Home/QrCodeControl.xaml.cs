@@ -1,5 +1,4 @@
-using FT.Common.Log;
-using FT.Common.Log.UtilityEntity;
+using LORVETRO.Common.Log;
 using System;
 using System.Windows;
 using System.Windows.Controls;

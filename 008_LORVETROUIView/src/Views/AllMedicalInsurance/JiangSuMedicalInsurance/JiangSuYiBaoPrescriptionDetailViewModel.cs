@@ -1,4 +1,4 @@
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 using LORVETRO.Trade.APPMWebService.Entries.RequestEntry;
 using LORVETRO.Trade.APPMWebService.Entries.ResponseEntry;
 using GalaSoft.MvvmLight.Command;
@@ -7,7 +7,7 @@ using LORVETRO.Trade.Interface;
 using LORVETRO.Trade.APPMWebServiceImp;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
-using FT.APP.IocFactory;
+using LORVETRO.APP.IocFactory;
 using System;
 
 namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance

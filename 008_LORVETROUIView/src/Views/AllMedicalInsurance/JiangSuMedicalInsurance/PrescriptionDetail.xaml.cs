@@ -1,4 +1,4 @@
-using FT.Common.Utility;
+using LORVETRO.Common.Utility;
 using LORVETRO.Trade;
 using LORVETRO.Trade.APPMWebService.Entries;
 using LORVETRO.Trade.APPMWebService.Entries.RequestEntry;

@@ -1,9 +1,7 @@
-using FT.Common.Log;
-using FT.Common.Utility;
-using LORVETRO.Trade.ReciveSerEntry;
+using LORVETRO.Common.Log;
+using LORVETRO.Common.Utility;
 using LORVETRO.Trade.ReciveSerImp;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Expression.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -13,8 +11,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using LORVETRO.Domain;
-using FT.UCtrl.DocViewer;
-using FT.Common.Log.UtilityEntity;
 
 namespace LORVETRO.UI.View.Views.Home.Control
 {
