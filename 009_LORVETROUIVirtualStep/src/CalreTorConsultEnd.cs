@@ -1,11 +1,8 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using FT.Common.Utility;
-using FT.Openinterface.Views.DataContexts;
+using LORVETRO.Common.Utility;
 using LORVETRO.UI.StepNode;
-using LORVETRO.UI.View.Tools;
-using LORVETRO.UI.View.Views.Calretor.Openinterface.Api;
 using LORVETRO.UI.View.Views.Common;
 
 namespace LORVETRO.UI.VirtualStep

@@ -1,7 +1,5 @@
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 using LORVETRO.Domain;
-using LORVETRO.Domain.Accounts;
-using LORVETRO.Domain.AITReportDmn;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.Store;
 using LORVETRO.Trade;
@@ -88,7 +86,7 @@ namespace LORVETRO.UI.VirtualStep
             if (ConsultBusinessDmn.Instance.IsCurPsychiatry)
             {
                 DrugStore drugInfo = new DrugStore();
-                if (Trade.APPMWebServiceImp.APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, out drugInfo) == 0)
+                if (Trade.APPMWebServiceImp.APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, ref drugInfo) == 0)
                 {
                     if (!StoreInfoDmn.Instance.IsOpenPsychiatry(drugInfo.psychiatry))
                     {

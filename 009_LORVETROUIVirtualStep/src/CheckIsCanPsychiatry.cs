@@ -52,7 +52,7 @@ namespace LORVETRO.UI.VirtualStep
             if (ConsultBusinessDmn.Instance.IsCurPsychiatry)
             {
                 DrugStore drugInfo = new DrugStore();
-                if (APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, out drugInfo) == 0)
+                if (APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, ref drugInfo) == 0)
                 {
                     if (!StoreInfoDmn.Instance.IsOpenPsychiatry(drugInfo.psychiatry))
                     {

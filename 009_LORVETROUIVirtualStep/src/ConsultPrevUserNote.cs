@@ -1,6 +1,5 @@
-using FT.Common.Log;
+using LORVETRO.Common.Log;
 using LORVETRO.Domain.Business;
-using LORVETRO.Domain.Environment;
 using LORVETRO.Domain.Store;
 using LORVETRO.Trade;
 using LORVETRO.UI.StepNode;

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using FT.Common.DataDefine;
-using FT.Common.Log;
-using FT.Common.Utility;
+using LORVETRO.Common.DataDefine;
+using LORVETRO.Common.Log;
+using LORVETRO.Common.Utility;
 using LORVETRO.Domain;
 using LORVETRO.Domain.Business;
 using LORVETRO.UI.StepNode;

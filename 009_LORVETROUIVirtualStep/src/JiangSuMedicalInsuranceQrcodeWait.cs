@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;
-using FT.Common.Log;
-using FT.Common.Utility;
+using LORVETRO.Common.Log;
+using LORVETRO.Common.Utility;
 using LORVETRO.Domain;
-using LORVETRO.Domain.Accounts;
 using LORVETRO.Domain.Business;
 using LORVETRO.Domain.Prescription;
-using LORVETRO.Domain.QrCode;
 using LORVETRO.Domain.User;
 using LORVETRO.Trade;
 using LORVETRO.Trade.APPMWebService.Entries.ResponseEntry;
@@ -23,7 +21,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using WebSocketSharp;
-using LORVETRO.Domain.Environment;
 
 namespace LORVETRO.UI.VirtualStep
 {
@@ -153,7 +150,7 @@ namespace LORVETRO.UI.VirtualStep
                     , tcm = (PrescriptionData.Instance.DrugType==1) ? 1:0
                 };
 
-                if (APPMWebService.Instance.GetDocrotStatus("getYibaoDoctors", tmp, out doctorlist) != 0)
+                if (APPMWebService.Instance.GetDocrotStatus("getYibaoDoctors", tmp, ref doctorlist) != 0)
                 {
                     return -1;
                 }

@@ -1,5 +1,5 @@
-using FT.Common.DataDefine;
-using FT.Common.Log;
+using LORVETRO.Common.DataDefine;
+using LORVETRO.Common.Log;
 using LORVETRO.Domain;
 using LORVETRO.Domain.Doctor;
 using LORVETRO.UI.StepNode;
@@ -63,7 +63,7 @@ namespace LORVETRO.UI.VirtualStep
         public bool GetDoctor()
         {
             List<Trade.APPMWebService.Entries.ResponseEntry.DoctorStatus> doctorStatusList = new List<Trade.APPMWebService.Entries.ResponseEntry.DoctorStatus>();
-            int result = Trade.APPMWebServiceImp.APPMWebService.Instance.GetSdMedicareDoctor(1, out doctorStatusList);
+            int result = Trade.APPMWebServiceImp.APPMWebService.Instance.GetSdMedicareDoctor(1, ref doctorStatusList);
             if (result != 0)
             {
                 FTLog.Instance.WriteLog(string.Format(@"APPMWebService searchDoctorWithServiceArea resultCode={0}", result));
@@ -80,13 +80,13 @@ namespace LORVETRO.UI.VirtualStep
                 doctorAccout = doctorStatusList[0].account;
                 // On a cache miss the detail is fetched remotely. If that also fails, doctorInfo
                 // keeps whatever value the failed call left in it.
-                if (!DoctorDmn.Instance.GetDoctorInfoByAccount(doctorAccout, out doctorInfo))
+                if (!DoctorDmn.Instance.GetDoctorInfoByAccount(doctorAccout, ref doctorInfo))
                 {
                     //获取医生详情
                     List<string> accoutList = new List<string>();
                     accoutList.Add(doctorAccout);
                     List<DoctorInfo> docInfos = new List<DoctorInfo>();
-                    var r = Trade.APPMWebServiceImp.APPMWebService.Instance.GetDoctorsDetail(accoutList, out docInfos);
+                    var r = Trade.APPMWebServiceImp.APPMWebService.Instance.GetDoctorsDetail(accoutList, ref docInfos);
 
                     if (r == 0 && docInfos != null && docInfos.Count > 0)
                     {

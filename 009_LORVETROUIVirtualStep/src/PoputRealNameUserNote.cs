@@ -1,9 +1,7 @@
-using LORVETRO.Common.Data;
 using LORVETRO.Common.Log;
 using LORVETRO.UI.StepNode;
 using LORVETRO.UI.View;
 using LORVETRO.UI.View.Views.Home;
-using LORVETRO.UI.View.Views.Shell;
 
 namespace LORVETRO.UI.VirtualStep
 {

@@ -1,10 +1,8 @@
-using LORVETRO.Common.Data;
 using LORVETRO.Common.Log;
 using LORVETRO.Domain.User;
 using LORVETRO.UI.StepNode;
 using LORVETRO.UI.View;
 using LORVETRO.UI.View.Views.Home;
-using LORVETRO.UI.View.Views.Shell;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,8 +1,6 @@
 using LORVETRO.Common.Log;
 using LORVETRO.Domain;
 using LORVETRO.Domain.Business;
-using LORVETRO.Domain.BusinessParam;
-using LORVETRO.Domain.Consult;
 using LORVETRO.Domain.Doctor;
 using LORVETRO.Domain.Store;
 using LORVETRO.Domain.User;
