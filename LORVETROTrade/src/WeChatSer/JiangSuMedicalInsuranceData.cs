@@ -1,58 +1,19 @@
 using LORVETRO.Trade.WeChatSer.Entries.ResponeEntry;
-using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace LORVETRO.Trade.WeChatSer.Entries
 {
     /// <summary>
-    /// 江苏医保扫码回传的问诊资料与药品。
+    /// 江苏医保扫码回传的病例与诊断；问诊资料与药品见 PrescriptionCaseData。
     /// </summary>
     [DataContract]
     public class JiangSuMedicalInsuranceData<T> : WeChatCallBackBusinessDataBase<T>
     {
-        [DataMember]
-        public int ADRs { get; set; }
-
-        [DataMember]
-        public string ADRsTxt { get; set; }
-
-        [DataMember]
-        public int allergy { get; set; }
-
-        [DataMember]
-        public string allergyTxt { get; set; }
-
-        [DataMember]
-        public int history { get; set; }
-
-        [DataMember]
-        public string historyTxt { get; set; }
-
-        [DataMember]
-        public int isUsed { get; set; }
-
-        [DataMember]
-        public int kidney { get; set; }
-
-        [DataMember]
-        public int liver { get; set; }
-
-        [DataMember]
-        public int pregnant { get; set; }
-
-        [DataMember]
-        public int pregnantType { get; set; }
-
         [DataMember]
         public string caseInfo { get; set; }
 
         [DataMember]
         public string wxDiags { get; set; }
 
-        [DataMember]
-        public string desc { get; set; }
-
-        [DataMember]
-        public List<T> drugList { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace LORVETRO.Trade.WeChatSer.Entries.ResponeEntry
     /// 扫码回传的患者资料。
     /// </summary>
     [DataContract]
-    public class WeChatCallBackBusinessDataBase<T>
+    public class WeChatCallBackBusinessDataBase<T> : PrescriptionCaseData<T>
     {
         [DataMember]
         public string custName { get; set; }
