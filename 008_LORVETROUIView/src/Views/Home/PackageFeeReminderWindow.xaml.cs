@@ -1,4 +1,6 @@
+using LORVETRO.Bussiness.Manager.BusiStrategy.CostControl;
 using LORVETRO.Domain.Store;
+using System.Collections.Generic;
 using System;
 using System.Windows;
 
@@ -21,14 +23,15 @@ namespace LORVETRO.UI.View.Views.Home
         }
 
         /// <summary>
-        /// For stores whose usage is counted, prompts when the remaining count is below the
-        /// threshold. The comparison is written out here because 004's threshold link
-        /// (IsUsedCountOverThresholdStrategy) is internal to that assembly.
+        /// For stores whose usage is counted, prompts when 004's threshold link lets the flow
+        /// through, i.e. the remaining count is below the threshold.
         /// </summary>
         public static bool IsPrompt()
         {
-            StoreERPInfo info = StoreInfoDmn.Instance.storeERPInfo;
-            return info.IsNeedCallErp && info.totalCount - info.usedCount < info.threshold;
+            Dictionary<string, object> pairs = ReminderOfArrearsWindow.CostPairs();
+            string message = StoreInfoDmn.Instance.storeERPInfo.payMode;
+            return StoreInfoDmn.Instance.storeERPInfo.IsNeedCallErp
+                && new IsUsedCountOverThresholdStrategy(null, pairs).Excute(ref message, pairs);
         }
 
         private void ContinueButton_Click(object sender, RoutedEventArgs e)

@@ -43,6 +43,7 @@ namespace LORVETRO.UI.View.Views.Home
             pairs["usedCount"] = info.usedCount;
             pairs["totalCount"] = info.totalCount;
             pairs["isContinue"] = info.isContinue;
+            pairs["threshold"] = info.threshold;
             return pairs;
         }
 
