@@ -36,6 +36,8 @@ namespace LORVETRO.UI.StepNode
         private Position position;
         private StepNodeBase step;
         private int secondsLeft;
+        private bool initializing;
+        private bool passedThrough;
 
         /// <summary>
         /// 流程结束，回到首页。
@@ -99,7 +101,10 @@ namespace LORVETRO.UI.StepNode
                 timer.Start();
             }
             host.Content = step.Content != null ? step : null;
+            passedThrough = false;
+            initializing = true;
             step.InitResource();
+            initializing = false;
         }
 
         private void Leave()
@@ -115,10 +120,23 @@ namespace LORVETRO.UI.StepNode
         }
 
         /// <summary>
+        /// 进入节点前，先让界面线程执行完离开的步骤排入的操作。
+        /// </summary>
+        private void EnterAfterQueued(Position target)
+        {
+            host.Dispatcher.BeginInvoke(new Action(() => Enter(target)));
+        }
+
+        /// <summary>
         /// 当前步骤的请求排到界面线程上执行；不再是当前步骤的请求被忽略。
+        /// 在自己的 InitResource 中就请求移动的步骤不记入历史，返回时落在顾客看到的上一步骤。
         /// </summary>
         internal void Request(StepNodeBase requester, Action move)
         {
+            if (initializing && requester == step)
+            {
+                passedThrough = true;
+            }
             host.Dispatcher.BeginInvoke(new Action(() =>
             {
                 if (requester == step)
@@ -132,7 +150,10 @@ namespace LORVETRO.UI.StepNode
         {
             Position at = position;
             Leave();
-            history.Push(at);
+            if (!passedThrough)
+            {
+                history.Push(at);
+            }
             string name = skip ?? (string)at.Node.Attribute("next");
             while (at.Parent != null && (string.IsNullOrEmpty(name) || name == SubFlowEnd))
             {
@@ -146,7 +167,7 @@ namespace LORVETRO.UI.StepNode
                 GoHome();
                 return;
             }
-            Enter(new Position { Flow = at.Flow, Node = node, Parent = at.Parent });
+            EnterAfterQueued(new Position { Flow = at.Flow, Node = node, Parent = at.Parent });
         }
 
         internal void Back()
@@ -157,15 +178,18 @@ namespace LORVETRO.UI.StepNode
                 GoHome();
                 return;
             }
-            Enter(history.Pop());
+            EnterAfterQueued(history.Pop());
         }
 
         internal void Return()
         {
             Position at = position;
             Leave();
-            history.Push(at);
-            Enter(new Position { Flow = at.Flow, Node = at.Flow[0], Parent = at.Parent });
+            if (!passedThrough)
+            {
+                history.Push(at);
+            }
+            EnterAfterQueued(new Position { Flow = at.Flow, Node = at.Flow[0], Parent = at.Parent });
         }
 
         internal void GoHome()
