@@ -127,7 +127,7 @@ namespace LORVETRO.Bussiness.Manager
             {
                 businessDealImp = new BusiImpFile.MedicalInsuranceBusiImp(entryType);
             }
-            else if (entryType == JalriNix.EntryType.e_MedicalePrescription)
+            else if (entryType == JalriNix.EntryType.e_MedicalePrescription || entryType == JalriNix.EntryType.Entry_AllMedicalInsurance)
             {
                 businessDealImp = new BusiImpFile.MedicarePrescriptionBusiImp(entryType);
             }

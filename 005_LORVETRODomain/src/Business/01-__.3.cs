@@ -137,9 +137,7 @@ namespace LORVETRO.Domain.Business
 
         public void Clear()
         {
-            // This uses the field, not the property, so Clear throws if Drugs was set to null and
-            // has not been read since.
-            drugs.Clear();
+            Drugs.Clear();
             // Sex, jiNumber and DrugType are not reset, so they carry over to the next session.
             StoreId = 0;
             CustName = "";

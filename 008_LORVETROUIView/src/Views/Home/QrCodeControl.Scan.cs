@@ -14,7 +14,7 @@ using LORVETRO.UI.View.Views.Home.Control;
 namespace LORVETRO.UI.View.Views.Home
 {
     /// <summary>
-    /// 扫码模式：IsShow 为 true 时按 Type、Source 从公众号服务取二维码在弹出框中显示，并连接推送通道；
+    /// 扫码模式：IsShow 为 true 时按 Type、Source 从公众号服务取二维码在主窗口中央的弹出框中显示，并连接推送通道；
     /// 扫码结果推送到达时触发 ScanQrcodeCallBack，data.rawData 为推送的原始文本。
     /// </summary>
     public partial class QrCodeControl
@@ -30,6 +30,7 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 if (value)
                 {
+                    qrcode_poput.PlacementTarget = Application.Current.MainWindow;
                     Source2 = GetQrcode();
                     HttpWebRevImp.Instance.ConnectWs(OnScan, status => FTLog.Instance.WriteLog("QrCodeControl ConnectWs " + status), true);
                 }

@@ -14,7 +14,7 @@ using System.Windows;
 namespace LORVETRO.UI.View.Views.Home
 {
     /// <summary>
-    /// 用户须知。isShowQrcode 时旁边显示实名登记二维码，扫码推送到达后患者资料写入领域数据并记下已扫码；
+    /// 用户须知。isShowQrcode 或 isRealNameRegister 时旁边显示实名登记二维码，扫码推送到达后患者资料写入领域数据并记下已扫码；
     /// isRealNameRegister 时须先扫码才能同意。同意返回 true，不同意返回 false。
     /// </summary>
     public partial class UserNotes3 : Window
@@ -36,7 +36,7 @@ namespace LORVETRO.UI.View.Views.Home
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            if (isShowQrcode)
+            if (isShowQrcode || isRealNameRegister)
             {
                 scanArea.Visibility = Visibility.Visible;
                 GetAndShowQrcode();
