@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using LORVETRO.Trade.APPMWebService.Entries.RequestEntry;
 using LORVETRO.Trade.APPMWebService.Entries.ResponseEntry;
 using LORVETRO.Trade.APPMWebServiceImp;
@@ -17,6 +18,17 @@ namespace LORVETRO.Tests
         public APPMWebServiceTests(PlatformServer platform)
         {
             this.platform = platform;
+        }
+
+        // Shaped as DoctorInfo is: a data contract deriving from MvvmLight's ObservableObject.
+        [DataContract]
+        public class ObservableDoctor : GalaSoft.MvvmLight.ObservableObject
+        {
+            [DataMember]
+            public string account { get; set; }
+
+            [DataMember]
+            public string fullName { get; set; }
         }
 
         private static string Accounts(List<DoctorStatus> doctors)
@@ -58,6 +70,14 @@ namespace LORVETRO.Tests
         }
 
         [Fact]
+        public void DetailsParseIntoObservableDoctors()
+        {
+            List<ObservableDoctor> doctors = null;
+            Assert.Equal(0, service.GetDoctorsDetail(new List<string> { "b1", "a1" }, ref doctors));
+            Assert.Equal("b1 B One,a1 A One", string.Join(",", doctors.Select(d => d.account + " " + d.fullName)));
+        }
+
+        [Fact]
         public void SelectOnlineDoctorPrefersIdleThenBusyAndNothingElse()
         {
             DoctorStatus idle = new DoctorStatus { status = 0 }, busy = new DoctorStatus { status = 1 };
@@ -90,6 +110,16 @@ namespace LORVETRO.Tests
             Assert.Equal(0, service.CallService("APPMWebService", "getStoreInfoByStoreId", new GetByStoreIdReq { storeId = 1001 }, ref rsp));
             Assert.Equal(1, service.CallService("APPMWebService", "getStoreInfoByStoreId", new GetByStoreIdReq { storeId = 1002 }, ref rsp));
             Assert.Equal(404, service.CallService("APPMWebService", "noSuchCommand", new GetByStoreIdReq(), ref rsp));
+
+            PlatformServer.Use(platform.Server.Url + "gone/");
+            try
+            {
+                Assert.Equal(-102, service.GetStoreInfoByStoreId("1001", ref store));
+            }
+            finally
+            {
+                PlatformServer.Use(platform.Server.Url);
+            }
 
             PlatformServer.Use("http://127.0.0.1:1/");
             try

@@ -55,6 +55,17 @@ namespace LORVETRO.Tests
         }
 
         [Fact]
+        public void EachLinkSeesTheFiguresTheChainWasGiven()
+        {
+            string message = "";
+            Reached next = new Reached();
+            CostCtrlBase chain = new ExceededCountOverStrategy(new IsUsedCountOverThresholdStrategy(next, null), null);
+            Assert.True(chain.Excute(ref message, Plan(8, 10, 3)));
+            Assert.False(chain.Excute(ref message, Plan(8, 10, 2)));
+            Assert.Equal(1, next.Times);
+        }
+
+        [Fact]
         public void TwoWayLinkGoesOnWhenUsedUpAndPassesOtherwise()
         {
             string message = "";

@@ -28,6 +28,7 @@ namespace LORVETRO.Tests
             {
                 Assert.False(store.getMonthlyBill());
                 Assert.Equal("no store 1002", store.PartFailReason);
+                Assert.Equal(1, store.GetStoreCostInfo());
             }
             finally
             {

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml;
 using QRCoder;
 
 namespace AppmServer
@@ -160,14 +159,14 @@ namespace AppmServer
             return ForStore(data, body, s => Number(s, "usedCount"));
         }
 
-        // -> the store's "scanTimes" ("HH:mm" pairs) as [{StartTime, EndTime}] in the ISO 8601
-        // durations ("PT8H30M") that DataContractJsonSerializer reads into TimeSpan.
+        // -> the store's "scanTimes" ("HH:mm" pairs) as [{StartTime, EndTime}] in the form
+        // ("08:30:00") that Newtonsoft.Json reads into TimeSpan.
         public static object ScanQrcodeTime(Dictionary<string, object> data, Dictionary<string, object> body)
         {
             return ForStore(data, body, s => List(s, "scanTimes").Cast<Dictionary<string, object>>().Select(t => new Dictionary<string, object>
             {
-                { "StartTime", XmlConvert.ToString(TimeSpan.Parse(Text(t, "start"))) },
-                { "EndTime", XmlConvert.ToString(TimeSpan.Parse(Text(t, "end"))) },
+                { "StartTime", TimeSpan.Parse(Text(t, "start")).ToString() },
+                { "EndTime", TimeSpan.Parse(Text(t, "end")).ToString() },
             }).ToList());
         }
 

@@ -150,14 +150,14 @@ namespace LORVETRO.Domain.Store
         /// </summary>
         public int GetStoreCostInfo()
         {
-            Result<int> rsp = new Result<int>();
+            Result<int?> rsp = new Result<int?>();
             if (!Call("getStoreCost", StoreReq, ref rsp))
             {
                 return -1;
             }
             if (rsp.resultCode == 0)
             {
-                storeERPInfo.usedCount = rsp.result;
+                storeERPInfo.usedCount = (int)rsp.result;
                 lastGetStoreCostTime = DateTime.Now;
             }
             return rsp.resultCode;

@@ -64,11 +64,9 @@ namespace LORVETRO.Bussiness.Manager.BusiStrategy.CostControl
         /// <returns></returns>
         protected virtual bool ContinueExcute(ref string strMessage, Dictionary<string, object> pairs)
         {
-            // The successor is called without pairs, so from the second link on, the pairs
-            // argument is null. The count links then fall back to zero values.
             if (this.strategyBase != null)
             {
-                return this.strategyBase.Excute(ref strMessage);
+                return this.strategyBase.Excute(ref strMessage, pairs);
             }
 
             // The end of the chain counts as passing.
@@ -76,14 +74,14 @@ namespace LORVETRO.Bussiness.Manager.BusiStrategy.CostControl
         }
 
         /// <summary>
-        /// Used by the two-way link for its other branch. As with ContinueExcute, pairs are not
-        /// forwarded and a missing link counts as passing.
+        /// Used by the two-way link for its other branch. As with ContinueExcute, a missing link
+        /// counts as passing.
         /// </summary>
         protected virtual bool ContinueAnotherExcute(ref string strMessage, Dictionary<string, object> pairs)
         {
             if (this.anotherStrategyBase != null)
             {
-                return this.anotherStrategyBase.Excute(ref strMessage);
+                return this.anotherStrategyBase.Excute(ref strMessage, pairs);
             }
             return true;
         }

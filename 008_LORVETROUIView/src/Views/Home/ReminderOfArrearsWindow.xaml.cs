@@ -49,8 +49,7 @@ namespace LORVETRO.UI.View.Views.Home
 
         /// <summary>
         /// A consult may go on while the plan is not used up, or, once it is, when the store allows
-        /// continued use. Each link heads its own chain because ContinueExcute does not hand the
-        /// pairs on to the next link.
+        /// continued use.
         /// </summary>
         internal static bool CanContinue()
         {
