@@ -275,7 +275,10 @@ namespace Updater
                     if (VersionCompare(currentVersion, v.version.Trim()) >= 0)
                     {
                         UpdateLog.GetLog().WriteLog("检测更新完成，本地已经是最新，本地版本:"+currentVersion+"，服务器版本:"+v.version);
-                        if (bStartProgram) StartMain(programeName);
+                        if (bStartProgram)
+                        {
+                            StartMain(programeName);
+                        }
                         bChecking = false;
                         return false;
                     }

@@ -92,7 +92,16 @@ namespace AppmServer
             catch (Exception e)
             {
                 Console.Error.WriteLine("AppmServer: " + context.Request.Url.AbsolutePath + " failed: " + e.Message);
-                Answer(response, 500, new Dictionary<string, object> { { "resultCode", "-1" }, { "msg", e.Message } });
+                try
+                {
+                    Answer(response, 500, new Dictionary<string, object> { { "resultCode", "-1" }, { "msg", e.Message } });
+                }
+                catch (InvalidOperationException)
+                {
+                    // The headers have gone out (a client dropped a download part way): end it there.
+                    response.Abort();
+                    return;
+                }
             }
             response.Close();
         }
