@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using Updater;
 using Xunit;
@@ -139,6 +142,30 @@ namespace LORVETRO.Tests
                 Assert.Equal(package, File.ReadAllBytes(program + "Update/k2.zip"));
                 Assert.False(updater.Download(server.Url + "files/none.zip"));
             }
+            // A server that ignores the range sends the whole file (HEAD, then GET): it is written anew.
+            File.WriteAllBytes(program + "Update/k2.zip", package.Take(package.Length / 2).ToArray());
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            HttpListener whole = new HttpListener();
+            whole.Prefixes.Add(url);
+            whole.Start();
+            Thread serve = new Thread(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    HttpListenerContext context = whole.GetContext();
+                    context.Response.ContentLength64 = package.Length;
+                    if (context.Request.HttpMethod != "HEAD") context.Response.OutputStream.Write(package, 0, package.Length);
+                    context.Response.Close();
+                }
+            });
+            serve.Start();
+            Assert.True(updater.Download(url + "k2.zip"));
+            serve.Join();
+            whole.Stop();
+            Assert.Equal(package, File.ReadAllBytes(program + "Update/k2.zip"));
         }
 
         [Fact]
@@ -167,11 +194,14 @@ namespace LORVETRO.Tests
             Directory.CreateDirectory(program + "data");
             File.WriteAllText(program + "data/readme.txt", "old");
             File.WriteAllText(program + "other.txt", "other");
-            File.WriteAllText(program + "backuplist.txt", "Kiosk.exe\r\ndata\\\r\n");
+            Directory.CreateDirectory(program + "conf");
+            File.WriteAllText(program + "conf/app.xml", "app");
+            File.WriteAllText(program + "backuplist.txt", "Kiosk.exe\r\ndata\\\r\nconf\\app.xml\r\n");
             File.WriteAllBytes(work + "/k2.zip", Zip("Kiosk.exe", "kiosk 2"));
             Assert.True(updater.Install(work + "/k2.zip", "1.0.0.2"));
             Assert.Equal("kiosk 1", File.ReadAllText(program + "Backup/Kiosk.exe"));
             Assert.Equal("old", File.ReadAllText(program + "Backup/data/readme.txt"));
+            Assert.Equal("app", File.ReadAllText(program + "Backup/conf/app.xml"));
             Assert.False(File.Exists(program + "Backup/other.txt"));
         }
     }

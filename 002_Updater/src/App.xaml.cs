@@ -27,7 +27,7 @@ namespace Updater
                     string storeparam = e.Args[2];
                     if (!string.IsNullOrEmpty(storeparam))
                     {
-                        storeId = Convert.ToInt32(storeparam);
+                        storeId = Convert.ToInt64(storeparam);
                     }
                 }
                 MainWindow main = new MainWindow(downLoadUrl,windowType,storeId);
@@ -35,6 +35,8 @@ namespace Updater
             }
             catch (Exception ex)
             {
+                UpdateLog.GetLog().WriteLog("更新程序启动失败:" + ex.ToString());
+                Shutdown();
             }
         }
     }

@@ -32,7 +32,7 @@ namespace Updater
             if (!Directory.Exists(Dst)) Directory.CreateDirectory(Dst);
             foreach (string file in Directory.GetFileSystemEntries(Src))
             {
-                latestFileName = Src;
+                latestFileName = file;
                 if (Directory.Exists(file))
                     CopyDirectory(file, Dst + Path.GetFileName(file));
                 else
@@ -64,12 +64,16 @@ namespace Updater
                             }
                             else
                             {
+                                latestFileName = strFileName;
+                                Directory.CreateDirectory(Path.GetDirectoryName(destBackup + strFileName));
                                 File.Copy(baseDirectory + strFileName,
                                      destBackup + strFileName);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            error = ex.Message;
+                            return false;
                         }
                     }
                     return true;
@@ -246,6 +250,7 @@ namespace Updater
             }
             catch (Exception ex)
             {
+                error = ex.Message;
                 return false;
             }
         }

@@ -62,7 +62,6 @@ namespace Updater
 
         public bool DownloadFile(string sDownUrl, string strFileName)
         {
-            tmProgress.Start();
             bool bFlag = false;
             long nDown = 0;
             FileStream fs = null;
@@ -81,6 +80,7 @@ namespace Updater
                 nDown = 0;
             }
 
+            tmProgress.Start();
             try
             {
                 nTotal = GetHttpFileLength(sDownUrl);
@@ -106,8 +106,15 @@ namespace Updater
                     httpReq.AddRange((int)nDown);
                 }
 
-                using (Stream ns = httpReq.GetResponse().GetResponseStream())
+                using (HttpWebResponse res = (HttpWebResponse)httpReq.GetResponse())
+                using (Stream ns = res.GetResponseStream())
                 {
+                    if (res.StatusCode != HttpStatusCode.PartialContent)
+                    {
+                        // 服务器没有按断点续传，整个文件重新写入
+                        fs.SetLength(0);
+                        nDown = 0;
+                    }
                     byte[] nbytes = new byte[512];
                     int nReadSize = 0;
 

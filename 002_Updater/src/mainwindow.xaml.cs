@@ -141,8 +141,9 @@ namespace Updater
                     Process.Start(AppDomain.CurrentDomain.BaseDirectory + @sProgramName);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UpdateLog.GetLog().WriteLog("启动主程序失败:" + e.ToString());
                 return;
             }
         }
@@ -305,6 +306,13 @@ namespace Updater
                             downloadThread.Start();
                         }
                     }
+                    else
+                    {
+                        StartMain(programeName);
+                        bChecking = false;
+                        this.Hide();
+                        return false;
+                    }
                 }
                 else
                 {
@@ -379,6 +387,7 @@ namespace Updater
         {
 
             string logStr = "自动更新，从" + currentVersion + "版本升级到" + fileVersion + "版本，";
+            bool unzipping = false;
             try
             {
                 download.SetPercentCall(PercentCallBack);
@@ -397,9 +406,10 @@ namespace Updater
 
                     }
                     this.Dispatcher.BeginInvoke(new EventShowTip(ShowTip), new object[] { "解压中..." });
+                    unzipping = true;
                     if (!fileHandler.UnZipFile(baseDirectory + "Update\\" + fileName, this.baseDirectory))
                     {
-                        logStr += "升级失败，原因：解压文件失败。" + fileHandler.LatestFileName;
+                        logStr += "升级失败，原因：解压文件失败。" + fileHandler.LatestFileName + "，" + fileHandler.Error;
                         fileHandler.RollBackFile();
                         StartMain(programeName);
                         this.Dispatcher.BeginInvoke(new EventVoid(HideThis),
@@ -407,6 +417,7 @@ namespace Updater
 
                         return;
                     }
+                    unzipping = false;
                    
                     currentVersion = fileVersion ;
                     ConfigHelper.SetXmlConfig("UpdateConfig.xml", "CurrentVersion", fileVersion);
@@ -432,6 +443,10 @@ namespace Updater
             catch (Exception e)
             {
                 logStr += "升级失败，升级程序出现了异常：" + e.ToString();
+                if (unzipping)
+                {
+                    fileHandler.RollBackFile();
+                }
                 StartMain(programeName);
                 this.Dispatcher.BeginInvoke(new EventVoid(HideThis),
                     new object[] { });
