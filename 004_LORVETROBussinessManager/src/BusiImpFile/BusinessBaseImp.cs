@@ -292,8 +292,8 @@ namespace LORVETRO.Bussiness.Manager.BusiImpFile
             var _ReqData = (ConsultJsonReq<List<DtpDrugModel>>)reqData;
             List<DrugDetail> cartDrugs = DTPBusinessDmn.Instance.DrugDetails;
             List<DtpDrugModel> dtpDrugModels = new List<DtpDrugModel>();
-            // Throws if DrugDetails is null. Each drug also needs spec.goods and at least one
-            // specOption; the null-conditional checks above only protect the otc mapping.
+            // Throws if DrugDetails is null. A drug with spec needs at least one specOption; a
+            // missing spec or goods leaves its fields empty.
             foreach (var drug in cartDrugs)
             {
                 DtpDrugModel model = new DtpDrugModel();
@@ -312,18 +312,18 @@ namespace LORVETRO.Bussiness.Manager.BusiImpFile
                 {
                     newOtc = -1;
                 }
-                model.drug_id = drug.spec.goods.id;
-                model.drug_name = drug.spec.goods.title;
-                model.drug_compay = drug.spec.goods.firm;
+                model.drug_id = drug?.spec?.goods?.id ?? 0;
+                model.drug_name = drug?.spec?.goods?.title;
+                model.drug_compay = drug?.spec?.goods?.firm;
                 // Always one unit per drug, and only the first spec option's title and price are
                 // used.
                 model.drug_num = 1;
-                model.spec = drug.spec.specOption[0].title;
-                model.pic_path = drug.imgPrefix + drug.spec.goods.thumb;
-                model.drug_amt = drug.spec.specOption[0].productprice;
-                model.drug_unit = drug.spec.goods.unit;
-                model.appr_number = drug.spec.goods.approval;
-                model.dosage = drug.spec.goods.usage_dosage;
+                model.spec = drug?.spec?.specOption[0].title;
+                model.pic_path = drug?.imgPrefix + drug?.spec?.goods?.thumb;
+                model.drug_amt = drug?.spec?.specOption[0].productprice ?? 0;
+                model.drug_unit = drug?.spec?.goods?.unit;
+                model.appr_number = drug?.spec?.goods?.approval;
+                model.dosage = drug?.spec?.goods?.usage_dosage;
                 model.otc = newOtc;
 
                 dtpDrugModels.Add(model);
