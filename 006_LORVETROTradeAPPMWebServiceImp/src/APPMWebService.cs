@@ -883,8 +883,13 @@ namespace LORVETRO.Trade.APPMWebServiceImp
         {
             DoctorInfo doctor = new DoctorInfo();
 
-            doctor.account = doctorStatuses.FindAll(delegate(ResponseEntry.DoctorStatus d)
-            {return !string.IsNullOrEmpty(d.account);}).ConvertAll<string>(delegate(ResponseEntry.DoctorStatus d) {return d.account;}).Aggregate((x, y)
+            List<string> accounts = doctorStatuses.FindAll(delegate(ResponseEntry.DoctorStatus d)
+            {return !string.IsNullOrEmpty(d.account);}).ConvertAll<string>(delegate(ResponseEntry.DoctorStatus d) {return d.account;});
+            if (accounts.Count == 0)
+            {
+                return null;
+            }
+            doctor.account = accounts.Aggregate((x, y)
             => {return x + "|" + y;});
             return doctor;
         }
