@@ -193,8 +193,10 @@ namespace LORVETRO.Domain
             {
                 // The timeout is in milliseconds, so 5000 gives five seconds for both connect and
                 // read.
-                NewWebClient web = new NewWebClient(5000);
-                buffer = web.DownloadData(url);
+                using (NewWebClient web = new NewWebClient(5000))
+                {
+                    buffer = web.DownloadData(url);
+                }
                 return true;
             }
             catch (Exception ex)
@@ -337,8 +339,12 @@ namespace LORVETRO.Domain
                         }
                         // System.Drawing re-encodes the source bytes as JPEG, so the file
                         // extension always matches the content.
-                        Bitmap sr = new Bitmap(stream);
-                        sr.Save(fullPictureName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        // The decoder above read the stream to its end, so it is read again from the start.
+                        stream.Position = 0;
+                        using (Bitmap sr = new Bitmap(stream))
+                        {
+                            sr.Save(fullPictureName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        }
                         result = true;
                     }
                     else

@@ -21,9 +21,8 @@ namespace LORVETRO.Domain
         /// </summary>
         public NewWebClient()
         {
-            // This default is passed to HttpWebRequest as milliseconds, so 6 means six
-            // milliseconds.
-            this._timeout = 6;
+            // 默认6秒（HttpWebRequest 的超时以毫秒计）
+            this._timeout = 6000;
         }
 
         /// <summary>

@@ -224,7 +224,7 @@ namespace LORVETRO.Domain
                 initiator.ExcTrade("WeChatOfficialService", code, req, ref rsp);
                 if (rsp == null)
                 {
-                    rsp.msg = "返回数据为空";
+                    rsp = new Result<WCOAResult>() { msg = "返回数据为空" };
                     return false;
                 }
                 if (rsp.resultCode != TradeResult.Success)
@@ -357,13 +357,12 @@ namespace LORVETRO.Domain
                 UserInfoDmn.Instance.nickName = data.nickName;
                 try
                 {
-                    // A missing or malformed avatar URL throws and is ignored, so the earlier
-                    // avatar stays.
+                    // A missing or malformed avatar URL throws and leaves no avatar.
                     UserInfoDmn.Instance.avatar = new BitmapImage(new Uri(data.headimgurl, UriKind.RelativeOrAbsolute));
                 }
                 catch (System.Exception)
                 {
-
+                    UserInfoDmn.Instance.avatar = null;
                 }
 
                 DoctorDmn.Instance.CopyFromWechatData(data);
@@ -394,8 +393,7 @@ namespace LORVETRO.Domain
 
                 // The cast to int drops any fractional part of the age.
                 UserInfoDmn.Instance.Age = (int)businessData.custAge;
-                // Only the two listed codes set the sex; other non-empty codes leave it unchanged,
-                // and an empty value resets it to 0.
+                // Only the two listed codes set the sex; any other or empty value resets it to 0.
                 if (!string.IsNullOrEmpty(businessData.custSex))
                 {
                     if (businessData.custSex.Equals("S00030001"))
@@ -405,6 +403,10 @@ namespace LORVETRO.Domain
                     else if (businessData.custSex.Equals("S00030002"))
                     {
                         UserInfoDmn.Instance.Sex = 2;
+                    }
+                    else
+                    {
+                        UserInfoDmn.Instance.Sex = 0;
                     }
                 }
                 else

@@ -138,7 +138,9 @@ namespace LORVETRO.Domain.Business
         public void Clear()
         {
             Drugs.Clear();
-            // Sex, jiNumber and DrugType are not reset, so they carry over to the next session.
+            Sex = "";
+            jiNumber = 0;
+            DrugType = 0;
             StoreId = 0;
             CustName = "";
             ChainId = 0;

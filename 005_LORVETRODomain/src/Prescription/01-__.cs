@@ -139,14 +139,14 @@ namespace LORVETRO.Domain.Prescription
             set
             {
                 hospital = value;
-                // Long names are cut to HospitalLength - 1 characters and "..." is added, so the
-                // result is HospitalLength + 2 characters. For example, a 50-character name with
-                // limit 46 becomes 45 + 3 = 48 characters.
+                // Long names are cut to HospitalLength - 3 characters and "..." is added, so the
+                // result is HospitalLength characters. For example, a 50-character name with
+                // limit 46 becomes 43 + 3 = 46 characters.
                 if (hospital != null && hospital.Length > HospitalLength)
                 {
                     // HospitalLength is set in the constructor, before any setter can run, so the
                     // limit is never 0 when a name is cut here.
-                    hospital = hospital.Substring(0, HospitalLength - 1) + "...";
+                    hospital = hospital.Substring(0, HospitalLength - 3) + "...";
                 }
                 RaisePropertyChanged(() => this.Hospital);
             }
@@ -386,6 +386,7 @@ namespace LORVETRO.Domain.Prescription
             this.Time = DateTime.Now;
             this.Department = "";
             this.PatientName = "";
+            this.Phone = "";
             this.Sex = "";
             this.Age = "";
             this.Weight = "";
