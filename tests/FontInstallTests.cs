@@ -28,8 +28,8 @@ namespace LORVETRO.Tests
             Assert.Equal("light", File.ReadAllText(Path.Combine(windir, "fonts", "NotoSansHans-Light.otf")));
             Assert.False(File.Exists(Path.Combine(windir, "fonts", "NotoSansHans-Bold.otf")));
             Assert.Equal(new[] { "[fonts]",
-                "Noto Sans S Chinese Regular(TrueType)=NotoSansHans-Regular.otf",
-                "Noto Sans S Chinese Light(TrueType)=NotoSansHans-Light.otf" },
+                "Noto Sans S Chinese Regular (OpenType)=NotoSansHans-Regular.otf",
+                "Noto Sans S Chinese Light (OpenType)=NotoSansHans-Light.otf" },
                 File.ReadAllLines(Path.Combine(windir, "win.ini")));
         }
     }

@@ -14,6 +14,8 @@ namespace ConsoleApplication1
             installFont("NotoSansHans-Light.otf", "Noto Sans S Chinese Light");
             installFont("NotoSansHans-Medium.otf", "Noto Sans S Chinese Medium");
             installFont("NotoSansHans-Thin-Windows.otf", "Noto Sans S Chinese Thin");
+            // WM_FONTCHANGE to every top-level window (HWND_BROADCAST), so running programs see the new fonts.
+            SendMessage(0xffff, 0x001D, 0, 0);
         }
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError = true)]
@@ -42,7 +44,7 @@ namespace ConsoleApplication1
                 AddFontResource(fontPath);
                 // Writes a fonts-section entry mapping the display name to the file name, so the
                 // font is registered under that name.
-                WriteProfileString("fonts", FontName + "(TrueType)", FontFileName);
+                WriteProfileString("fonts", FontName + " (OpenType)", FontFileName);
             }
             catch (Exception)
             {

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows API calls the programs make when they run under Mono: gdi32
- * AddFontResource, kernel32 WriteProfileString and user32 AnimateWindow. Built with gcc and
+ * AddFontResource, kernel32 WriteProfileString and user32 AnimateWindow and SendMessage. Built with gcc and
  * mapped for Mono by WinApi.config (see install.sh). Profile entries go to %WINDIR%\win.ini.
  */
 #include <stdio.h>
@@ -78,6 +78,12 @@ int WriteProfileString(const char *section, const char *key, const char *value)
     }
     free(out);
     return file != NULL;
+}
+
+/* No other program's window runs here, so a message sent to all of them reaches none. */
+int SendMessage(int hwnd, unsigned int msg, int wparam, int lparam)
+{
+    return 0;
 }
 
 /* Nothing to animate here; the caller still waits out the animation's time. */
