@@ -102,12 +102,13 @@ namespace LORVETRO.UI.VirtualStep
         public override void InitResource()
         {
             base.InitResource();
-            // OnBackRequest does not return here, so the detail window below is still built and
-            // shown after a back request.
+            // The return after OnBackRequest keeps the detail window from being built and shown
+            // once the step has asked to go back.
             if (-9999999 == DiseasesId || String.IsNullOrEmpty(DiseasesName))
             {
                 FTLog.Instance.WriteLog("DoctorDetailDisplay ，DiseasesId == -1 || String.IsNullOrEmpty(DiseasesName)");
                 OnBackRequest();
+                return;
             }
 
             // Only these disease IDs pass the disease name to the window. All others pass an empty
