@@ -325,12 +325,13 @@ namespace LORVETRO.UI.VirtualStep
             List<DoctorStatus> onlineDoctorStatuses = null;
 
             //获取医生状态操作
-            if (0 != GetDoctorStatus(doctorType, out onlineDoctorStatuses))
+            if (!GetOnlineDoctorStatus(doctorType, ref onlineDoctorStatuses))
             {
                 ShowGetDoctorPrompt("获取医生失败！");
                 return null;
             }
-            // The list is not filtered by status here, so busy doctors count as available too.
+            // Status 2 (offline) doctors are already filtered out; any other status counts as
+            // available.
             if (onlineDoctorStatuses == null || onlineDoctorStatuses.Count == 0)
             {
                 ShowGetDoctorPrompt("医生不在线！");
