@@ -40,7 +40,7 @@ namespace LORVETRO.UI.VirtualStep
         public override void ClearResource()
         {
             base.ClearResource();
-            if (confrimWindow != null && confrimWindow.IsActive)
+            if (confrimWindow != null && confrimWindow.IsVisible)
             {
                 // Set before Close so the InitResource still blocked on ShowDialog knows this
                 // close was not a user choice.
