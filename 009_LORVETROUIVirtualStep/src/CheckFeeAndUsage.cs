@@ -76,7 +76,8 @@ namespace LORVETRO.UI.VirtualStep
         /// <summary>
         /// Runs in order: the psychiatry permission check, then the monthly bill, the arrears
         /// reminder, the package cost data, and finally the time-remaining reminder. Any failed or
-        /// declined stage goes back instead of on.
+        /// declined stage goes back instead of on, except a failed store lookup, which skips the
+        /// psychiatry permission check as CheckIsCanPsychiatry does.
         /// </summary>
         public override void InitResource()
         {
