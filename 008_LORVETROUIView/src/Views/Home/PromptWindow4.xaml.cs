@@ -87,6 +87,7 @@ namespace LORVETRO.UI.View.Views.Home
         {
             get
             {
+                PromptWindow4 window;
                 lock (SyncRoot)
                 {
                     //每次访问时判断窗口是否已经注销关闭了，如果是则重新创建一个
@@ -95,13 +96,15 @@ namespace LORVETRO.UI.View.Views.Home
                         modalinstance = null;
                         Interlocked.CompareExchange(ref modalinstance, new PromptWindow4(), null);
                     }
-                    // The overlay is sized from the owner's current size on each read, so it
-                    // follows the owner if it was resized between prompts.
-                    modalinstance.SetBackgroundGrid();
-                    // Set after the overlay so the next SetPromptText takes the ShowDialog branch.
-                    modalinstance.isModal = true;
+                    window = modalinstance;
                 }
-                return modalinstance;
+                // Outside the lock, since SetBackgroundGrid waits for the UI thread, which takes
+                // SyncRoot in NewClose. The overlay is sized from the owner's current size on each
+                // read, so it follows the owner if it was resized between prompts.
+                window.SetBackgroundGrid();
+                // Set after the overlay so the next SetPromptText takes the ShowDialog branch.
+                window.isModal = true;
+                return window;
             }
         }
         /// <summary>
@@ -112,6 +115,7 @@ namespace LORVETRO.UI.View.Views.Home
         {
             get
             {
+                PromptWindow4 window;
                 lock (SyncRoot)
                 {
                     //每次访问时判断窗口是否已经注销关闭了，如果是则重新创建一个
@@ -120,10 +124,12 @@ namespace LORVETRO.UI.View.Views.Home
                         modalinstance2 = null;
                         Interlocked.CompareExchange(ref modalinstance2, new PromptWindow4(), null);
                     }
-                    modalinstance2.SetBackgroundGrid2();
-                    modalinstance2.isModal = true;
+                    window = modalinstance2;
                 }
-                return modalinstance2;
+                // Outside the lock for the same reason as in Modalinstance.
+                window.SetBackgroundGrid2();
+                window.isModal = true;
+                return window;
             }
         }
         /// <summary>
@@ -173,25 +179,29 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 instance2.NewClose(false);
             }
+            PromptWindow4 modal, modal2, modal3;
                 lock (SyncRoot)
             {
-                if (modalinstance != null)
-                {
-                    // NewClose sets DialogResult, which is valid only while ShowDialog is running,
-                    // so this must happen while the dialog is open.
-                    modalinstance.NewClose(false);
-                    modalinstance = null;
-                }
-                if (modalinstance2 != null)
-                {
-                    modalinstance2.NewClose(false);
-                    modalinstance2 = null;
-                }
-                if (modalinstance3 != null)
-                {
-                    modalinstance3.NewClose(false);
-                    modalinstance3 = null;
-                }
+                // Only taken out and cleared under the lock; they are closed after it, since
+                // NewClose waits for the UI thread, which takes SyncRoot itself.
+                modal = modalinstance;
+                modalinstance = null;
+                modal2 = modalinstance2;
+                modalinstance2 = null;
+                modal3 = modalinstance3;
+                modalinstance3 = null;
+            }
+            if (modal != null)
+            {
+                modal.NewClose(false);
+            }
+            if (modal2 != null)
+            {
+                modal2.NewClose(false);
+            }
+            if (modal3 != null)
+            {
+                modal3.NewClose(false);
             }
         }
 
