@@ -467,8 +467,12 @@ namespace LORVETRO.UI.View.Views.Home
                     if (isModal)
                     {
                         // Setting DialogResult closes the modal window, which then also runs
-                        // OnClosed.
-                        this.DialogResult = result;
+                        // OnClosed. It can be set only while ShowDialog runs, so a modal window
+                        // never shown, or already closed, is only marked closed.
+                        if (IsVisible)
+                        {
+                            this.DialogResult = result;
+                        }
                     }
                     else
                     {
