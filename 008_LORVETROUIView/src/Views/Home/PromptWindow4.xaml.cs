@@ -22,8 +22,8 @@ namespace LORVETRO.UI.View.Views.Home
         /// </summary>
         private bool isModal = false;//窗口默认是非模式窗口
         /// <summary>
-        /// Set by NewClose and OnClosed; Instance2 and the modal properties check it to replace a
-        /// closed window with a fresh one, while Instance never checks it.
+        /// Set by NewClose on a modal window and by OnClosed; Instance2 and the modal properties
+        /// check it to replace a closed window with a fresh one, while Instance never checks it.
         /// </summary>
         private bool isClose = false;
         /// <summary>
@@ -454,8 +454,8 @@ namespace LORVETRO.UI.View.Views.Home
 
      
         /// <summary>
-        /// Marks the window closed under the shared lock; a modal window ends its ShowDialog, a
-        /// non-modal one only shrinks.
+        /// Under the shared lock a modal window is marked closed and ends its ShowDialog; a
+        /// non-modal one only shrinks and stays open, so Instance2 shows it again.
         /// </summary>
         public void NewClose(bool result)
         {
@@ -463,9 +463,9 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 lock (PromptWindow4.SyncRoot)
                 {
-                    this.isClose = true;
                     if (isModal)
                     {
+                        this.isClose = true;
                         // Setting DialogResult closes the modal window, which then also runs
                         // OnClosed. It can be set only while ShowDialog runs, so a modal window
                         // never shown, or already closed, is only marked closed.
