@@ -22,8 +22,8 @@ namespace LORVETRO.UI.View.Views.Home
         /// </summary>
         private bool isModal = false;//窗口默认是非模式窗口
         /// <summary>
-        /// Set by NewClose on a modal window and by OnClosed; Instance2 and the modal properties
-        /// check it to replace a closed window with a fresh one, while Instance never checks it.
+        /// Set by NewClose on a modal window and by OnClosed; the instance properties check it to
+        /// replace a closed window with a fresh one.
         /// </summary>
         private bool isClose = false;
         /// <summary>
@@ -42,8 +42,8 @@ namespace LORVETRO.UI.View.Views.Home
         public Action ButtonClickCallBack;     // 点击确定时候的回调函数
         public Action CloseBtnClickCallBack;   // 点击关闭时候的回调函数
         /// <summary>
-        /// Created once and kept for the life of the process, even after it has been closed, so
-        /// callers must not Close it.
+        /// Kept and reused for the life of the process; a window that was really closed, e.g. by
+        /// the system, is replaced with a fresh one.
         /// </summary>
         public static PromptWindow4 Instance
         {
@@ -51,8 +51,9 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 lock (SyncRoot)
                 {
-                    if (instance == null )
+                    if ((instance == null) || instance.isClose)
                     {
+                        instance = null;
                         // Runs inside the lock, so the compare-exchange only ever sees null here
                         // and acts as a plain assignment.
                         Interlocked.CompareExchange(ref instance, new PromptWindow4(), null);
