@@ -53,9 +53,12 @@ namespace LORVETRO.UI.View
                 }
                 catch
                 {
-                    // If showing fails, the singleton is dropped and a fresh window is shown; it
-                    // starts with no title or message, since those were set on the old one.
+                    // If showing fails, the singleton is dropped and a fresh window is shown with
+                    // the same title, message and owner.
                     instance = null;
+                    Instance.title.Text = this.title.Text;
+                    Instance.content.Text = this.content.Text;
+                    Instance.Owner = this.Owner;
                     Instance.ShowDialog();
                     return Instance.messageResult;
                 }
