@@ -120,8 +120,8 @@ namespace LORVETRO.UI.View.Views.Home
                 }
                 else
                 {
-                    // Unlike SetBackgroundGrid, the window is not resized to the owner here; it
-                    // returns to Normal state at its current size.
+                    // As in SetBackgroundGrid, the window follows the owner's state and size, which
+                    // also undoes the 1x1 size left by Hide.
                     if ((this.Owner != null) && (this.Owner.WindowState == System.Windows.WindowState.Maximized))
                     {
                         WindowState = System.Windows.WindowState.Maximized;
@@ -130,6 +130,11 @@ namespace LORVETRO.UI.View.Views.Home
                     {
                         //全屏的情况下，万一owner先最小化后最大化，则最大尺寸可能是错误的
                         WindowState = System.Windows.WindowState.Normal;
+                        if (this.Owner != null)
+                        {
+                            this.Height = Owner.ActualHeight;
+                            this.Width = Owner.ActualWidth;
+                        }
                     }
                 }
             }));
@@ -141,8 +146,8 @@ namespace LORVETRO.UI.View.Views.Home
         /// </summary>
         public void Hide()
         {
-            // A 1x1 window counts as hidden; the next SetPromptText restores the size only for
-            // non-modal windows.
+            // A 1x1 window counts as hidden; the next SetPromptText restores the size, to 400x280
+            // for a non-modal window and to the owner's for a modal one.
             this.Dispatcher.Invoke(new Action(() =>
             {
                 if (isModal)
