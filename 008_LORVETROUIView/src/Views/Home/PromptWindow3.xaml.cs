@@ -114,12 +114,13 @@ namespace LORVETRO.UI.View.Views.Home
             if (CloseBtnClickCallBack != null)
             {
                 CloseBtnClickCallBack();
+                // Cleared once run, since setting DialogResult below raises Closing, which would
+                // run it a second time in Window_Closing.
+                CloseBtnClickCallBack = null;
             }
             // DialogResult can only be set on a window shown with ShowDialog; on a window shown
             // with Show this line throws.
             this.Visibility = Visibility.Collapsed;
-            // Setting DialogResult raises Closing, so CloseBtnClickCallBack runs twice on this
-            // path: once above and once in Window_Closing.
             DialogResult = false;
         }
         private void btn_Click(object sender, RoutedEventArgs e)
