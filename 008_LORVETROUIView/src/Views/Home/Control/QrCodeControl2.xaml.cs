@@ -70,9 +70,8 @@ namespace LORVETRO.UI.View.Views.Home.Control
             QrCodeControl2 control = sender as QrCodeControl2;
             if(control != null)
             {
-                // Uses the new value as the URL argument, so changing PicType renders the PicType
-                // string itself rather than Url.
-                control.ShowQrcode(e.NewValue?.ToString(),control.IsShowIcon);
+                // Renders Url again, now read with the new PicType.
+                control.ShowQrcode(control.Url,control.IsShowIcon);
             }
         }
 
