@@ -294,13 +294,16 @@ namespace LORVETRO.UI.View.Views.Home.Control
                     else
                     if (isShowIcon)
                     {
-                        // The icon is loaded from the pack resource on every render, and this
-                        // stream is not disposed here.
-                        System.Drawing.Image image = System.Drawing.Image.FromStream(Application.GetResourceStream(new Uri(
+                        // The icon is loaded from the pack resource on every render; the stream
+                        // and image are disposed once the code is drawn.
+                        using (Stream stream = Application.GetResourceStream(new Uri(
                             "pack://application:,,,/FT.Resources.Images;component/Image/icon/wechat.png",
-                            UriKind.RelativeOrAbsolute)).Stream);
-                        qrcode.Source = QrcodeHelper.CreateIconQrcode(url,
-                            image, 128, 128);
+                            UriKind.RelativeOrAbsolute)).Stream)
+                        using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
+                        {
+                            qrcode.Source = QrcodeHelper.CreateIconQrcode(url,
+                                image, 128, 128);
+                        }
                     }
                     else
                     {
