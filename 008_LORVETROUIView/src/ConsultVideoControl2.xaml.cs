@@ -132,11 +132,11 @@ namespace LORVETRO.UI.View
         {
             if (visibility == Visibility.Collapsed)
             {
-                this.localVideoArea.Visibility = this.Visibility;
+                this.localVideoArea.Visibility = visibility;
 
             }
             else {
-                this.localVideoArea.Visibility = this.Visibility;
+                this.localVideoArea.Visibility = visibility;
             }
         }
     }
