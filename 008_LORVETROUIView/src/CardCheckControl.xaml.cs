@@ -28,9 +28,10 @@ namespace LORVETRO.UI.View
         /// <param name="e"></param>
         public static void OnTypeChanged(CardCheckControl control, DependencyPropertyChangedEventArgs e)
         {
-            // Compares string forms, so an int 3 and a string "3" count as a match; two nulls also
-            // match here, unlike the CardType handler.
-            var isAppend = string.Equals(control.Type?.ToString(), control.CardType?.ToString());
+            // Compares string forms, so an int 3 and a string "3" count as a match; as in the
+            // CardType handler, two null or empty values do not match.
+            var isAppend = !string.IsNullOrEmpty(control.Type?.ToString())
+                && string.Equals(control.Type?.ToString(), control.CardType?.ToString());
             if (isAppend)
             {
                 control.OnChecked();
