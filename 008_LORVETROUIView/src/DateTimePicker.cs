@@ -31,17 +31,25 @@ namespace LORVETRO.UI.View
 
         private void YearDownButton_Click(object sender, RoutedEventArgs e)
         {         
-            // Year stepping stops at 1970 on the way down.
+            // Year stepping stops at 1970 on the way down. The day is clamped to the month's length,
+            // e.g. 29 February becomes 28 in a year that is not a leap year.
             if (this.Year > 1970)
             {
                 this.Year--;
+
+                if (this.Day > DateTime.DaysInMonth(this.Year, this.Month))
+                {
+                    this.Day = DateTime.DaysInMonth(this.Year, this.Month);
+                }
             }
         }
 
         private void YearUpButton_Click(object sender, RoutedEventArgs e)
         {         
             // Year stepping stops at the current year. When that year is reached, a later month is
-            // pulled back to the current month, and then a later day to today.
+            // pulled back to the current month, and then a later day to today. Otherwise the day is
+            // clamped to the month's length, e.g. 29 February becomes 28 in a year that is not a
+            // leap year.
             if (this.Year < DateTime.Now.Year)
             {
                 if (++this.Year == DateTime.Now.Year)
@@ -55,6 +63,11 @@ namespace LORVETRO.UI.View
                             this.Day = DateTime.Now.Day;
                         }
                     }
+                }
+
+                if (this.Day > DateTime.DaysInMonth(this.Year, this.Month))
+                {
+                    this.Day = DateTime.DaysInMonth(this.Year, this.Month);
                 }
             }
         }
@@ -91,7 +104,8 @@ namespace LORVETRO.UI.View
         {
          
             // In a past year the month steps freely. December wraps to January of the next year,
-            // and January's 31 days need no clamp.
+            // and January's 31 days need no clamp, except that in the current January a later day
+            // is pulled back to today.
             if (this.Year < DateTime.Now.Year)          
             {
                 if (this.Month == 12)
@@ -99,6 +113,10 @@ namespace LORVETRO.UI.View
                     this.Month = 1;
                     this.Year++;
 
+                    if (this.Year == DateTime.Now.Year && this.Month == DateTime.Now.Month && this.Day > DateTime.Now.Day)
+                    {
+                        this.Day = DateTime.Now.Day;
+                    }
 
                     return;
                 }
