@@ -42,6 +42,12 @@ namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance
         string Url;
 
         /// <summary>
+        /// Set by ClearResource, so a QR fetch that ends after the screen was left does not show
+        /// the control again.
+        /// </summary>
+        bool isCleared;
+
+        /// <summary>
         /// 二维码缓存键
         /// </summary>
         const string QRCODE_CACHE_KEY = "1011";
@@ -75,6 +81,10 @@ namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance
 
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (isCleared)
+                    {
+                        return;
+                    }
                     qrCode.Url = Url;
                     qrCode.Width = QrCodeDmn.Instance.GetQrCodeControlWidth(160);
                     qrCode.Height = 160;
@@ -213,6 +223,7 @@ namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance
         public override void InitResource()
         {
             base.InitResource();
+            isCleared = false;
             Url = null;
             ShowQrcode();
         }
@@ -220,6 +231,7 @@ namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance
         public override void ClearResource()
         {
             base.ClearResource();
+            isCleared = true;
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 qrCode.IsShow = false;
