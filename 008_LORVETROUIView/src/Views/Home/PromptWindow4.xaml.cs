@@ -22,8 +22,8 @@ namespace LORVETRO.UI.View.Views.Home
         /// </summary>
         private bool isModal = false;//窗口默认是非模式窗口
         /// <summary>
-        /// Set by NewClose and OnClosed; Instance2 and the modal properties check it to replace a
-        /// closed window with a fresh one, while Instance never checks it.
+        /// Set by NewClose on a modal window and by OnClosed; the instance properties check it to
+        /// replace a closed window with a fresh one.
         /// </summary>
         private bool isClose = false;
         /// <summary>
@@ -42,8 +42,8 @@ namespace LORVETRO.UI.View.Views.Home
         public Action ButtonClickCallBack;     // 点击确定时候的回调函数
         public Action CloseBtnClickCallBack;   // 点击关闭时候的回调函数
         /// <summary>
-        /// Created once and kept for the life of the process, even after it has been closed, so
-        /// callers must not Close it.
+        /// Kept and reused for the life of the process; a window that was really closed, e.g. by
+        /// the system, is replaced with a fresh one.
         /// </summary>
         public static PromptWindow4 Instance
         {
@@ -51,8 +51,9 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 lock (SyncRoot)
                 {
-                    if (instance == null )
+                    if ((instance == null) || instance.isClose)
                     {
+                        instance = null;
                         // Runs inside the lock, so the compare-exchange only ever sees null here
                         // and acts as a plain assignment.
                         Interlocked.CompareExchange(ref instance, new PromptWindow4(), null);
@@ -87,6 +88,7 @@ namespace LORVETRO.UI.View.Views.Home
         {
             get
             {
+                PromptWindow4 window;
                 lock (SyncRoot)
                 {
                     //每次访问时判断窗口是否已经注销关闭了，如果是则重新创建一个
@@ -95,13 +97,15 @@ namespace LORVETRO.UI.View.Views.Home
                         modalinstance = null;
                         Interlocked.CompareExchange(ref modalinstance, new PromptWindow4(), null);
                     }
-                    // The overlay is sized from the owner's current size on each read, so it
-                    // follows the owner if it was resized between prompts.
-                    modalinstance.SetBackgroundGrid();
-                    // Set after the overlay so the next SetPromptText takes the ShowDialog branch.
-                    modalinstance.isModal = true;
+                    window = modalinstance;
                 }
-                return modalinstance;
+                // Outside the lock, since SetBackgroundGrid waits for the UI thread, which takes
+                // SyncRoot in NewClose. The overlay is sized from the owner's current size on each
+                // read, so it follows the owner if it was resized between prompts.
+                window.SetBackgroundGrid();
+                // Set after the overlay so the next SetPromptText takes the ShowDialog branch.
+                window.isModal = true;
+                return window;
             }
         }
         /// <summary>
@@ -112,6 +116,7 @@ namespace LORVETRO.UI.View.Views.Home
         {
             get
             {
+                PromptWindow4 window;
                 lock (SyncRoot)
                 {
                     //每次访问时判断窗口是否已经注销关闭了，如果是则重新创建一个
@@ -120,10 +125,12 @@ namespace LORVETRO.UI.View.Views.Home
                         modalinstance2 = null;
                         Interlocked.CompareExchange(ref modalinstance2, new PromptWindow4(), null);
                     }
-                    modalinstance2.SetBackgroundGrid2();
-                    modalinstance2.isModal = true;
+                    window = modalinstance2;
                 }
-                return modalinstance2;
+                // Outside the lock for the same reason as in Modalinstance.
+                window.SetBackgroundGrid2();
+                window.isModal = true;
+                return window;
             }
         }
         /// <summary>
@@ -173,25 +180,29 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 instance2.NewClose(false);
             }
+            PromptWindow4 modal, modal2, modal3;
                 lock (SyncRoot)
             {
-                if (modalinstance != null)
-                {
-                    // NewClose sets DialogResult, which is valid only while ShowDialog is running,
-                    // so this must happen while the dialog is open.
-                    modalinstance.NewClose(false);
-                    modalinstance = null;
-                }
-                if (modalinstance2 != null)
-                {
-                    modalinstance2.NewClose(false);
-                    modalinstance2 = null;
-                }
-                if (modalinstance3 != null)
-                {
-                    modalinstance3.NewClose(false);
-                    modalinstance3 = null;
-                }
+                // Only taken out and cleared under the lock; they are closed after it, since
+                // NewClose waits for the UI thread, which takes SyncRoot itself.
+                modal = modalinstance;
+                modalinstance = null;
+                modal2 = modalinstance2;
+                modalinstance2 = null;
+                modal3 = modalinstance3;
+                modalinstance3 = null;
+            }
+            if (modal != null)
+            {
+                modal.NewClose(false);
+            }
+            if (modal2 != null)
+            {
+                modal2.NewClose(false);
+            }
+            if (modal3 != null)
+            {
+                modal3.NewClose(false);
             }
         }
 
@@ -444,8 +455,8 @@ namespace LORVETRO.UI.View.Views.Home
 
      
         /// <summary>
-        /// Marks the window closed under the shared lock; a modal window ends its ShowDialog, a
-        /// non-modal one only shrinks.
+        /// Under the shared lock a modal window is marked closed and ends its ShowDialog; a
+        /// non-modal one only shrinks and stays open, so Instance2 shows it again.
         /// </summary>
         public void NewClose(bool result)
         {
@@ -453,12 +464,16 @@ namespace LORVETRO.UI.View.Views.Home
             {
                 lock (PromptWindow4.SyncRoot)
                 {
-                    this.isClose = true;
                     if (isModal)
                     {
+                        this.isClose = true;
                         // Setting DialogResult closes the modal window, which then also runs
-                        // OnClosed.
-                        this.DialogResult = result;
+                        // OnClosed. It can be set only while ShowDialog runs, so a modal window
+                        // never shown, or already closed, is only marked closed.
+                        if (IsVisible)
+                        {
+                            this.DialogResult = result;
+                        }
                     }
                     else
                     {
