@@ -202,8 +202,7 @@ namespace LORVETRO.Bussiness.Manager.BusiImpFile
         {
             this.BuildReq();
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
-            string jsonStr = jsSerializer.Serialize(reqData);
-            return jsonStr;
+            return jsSerializer.Serialize(reqData);
         }
         [Obsolete]
         public virtual string GetJsonStrOld()

@@ -216,16 +216,13 @@ namespace LORVETRO.Bussiness.Manager.BusiStrategy.CostControl
 
         public override bool Excute(ref string strMessage, Dictionary<string, object> pairs = null)
         {
-            bool bExcuted = false;
-
             // An exact string match is required. Any change in wording falls through to the next
             // link.
             if (strMessage == "是连锁自己医生")
             {
                 return true;
             }
-            bExcuted = ContinueExcute(ref strMessage, pairs);
-            return bExcuted;
+            return ContinueExcute(ref strMessage, pairs);
         }
 
     }
