@@ -423,7 +423,7 @@ namespace LORVETRO.Bussiness.Manager.BusiImpFile
             // overrides busiType with 1 after the base build.
             if (ConsultBusinessDmn.Instance.IsCurPsychiatry)//精神科业务
             {
-                _ReqData.subBusiType = 4;
+                _ReqData.subBusiType = (int)ConsultScene.PsychiatryConsult;
             }
             else
             {
