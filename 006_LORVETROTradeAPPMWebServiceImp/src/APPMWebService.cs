@@ -114,23 +114,23 @@ namespace LORVETRO.Trade.APPMWebServiceImp
         /// Fetches details for at most `size` online doctors, in a single request with no batching.
         /// Entries already in the caller's list count toward the success check below.
         /// </summary>
-        public int GetPartyDoctos(int type,int size, ref List<DoctorInfo> doctorStatuses)
+        public int GetPartyDoctos(int type,int size, ref List<DoctorInfo> doctors)
         {
-            if (doctorStatuses == null)
+            if (doctors == null)
             {
-                doctorStatuses = new List<DoctorInfo>();
+                doctors = new List<DoctorInfo>();
             }
 
 
-            List<ResponseEntry.DoctorStatus> doctors = new List<ResponseEntry.DoctorStatus>();
-            int getAccountsResult = GetOnlineDoctorStatus(type, ref doctors);
+            List<ResponseEntry.DoctorStatus> doctorStatuses = new List<ResponseEntry.DoctorStatus>();
+            int getAccountsResult = GetOnlineDoctorStatus(type, ref doctorStatuses);
             if (getAccountsResult != 0)
             {
                 FTLog.Instance.WriteLog(string.Format("APPMWebService searchDoctorWithServiceArea getAccountsResult={0}", getAccountsResult));
                 return getAccountsResult;
                 
             }
-            if (doctors?.Count > 0)
+            if (doctorStatuses?.Count > 0)
             {
                 List<DoctorInfo> docs = new List<DoctorInfo>();
                 // A negative size is clamped to 0. Take(0) then yields an empty account list, so
@@ -140,16 +140,16 @@ namespace LORVETRO.Trade.APPMWebServiceImp
                 {
                     size = 0;
                 }
-                List<string> accountIds = doctors.Select(status => status.account).Take(size).ToList();
+                List<string> accountIds = doctorStatuses.Select(status => status.account).Take(size).ToList();
                 GetDoctorsDetail(accountIds, ref docs);
                 if (docs != null)
                 {
                     foreach (DoctorInfo doc in docs)
                     {
-                        doctorStatuses.Add(doc);
+                        doctors.Add(doc);
                     }
                 }
-                if (doctorStatuses.Count > 0)
+                if (doctors.Count > 0)
                 {
                     return 0;
                 }
@@ -403,7 +403,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
         /// An empty or null account list is rejected with -103 before any request. Unlike
         /// GetFamousDoctors, an empty result after requests is always -102 here.
         /// </summary>
-        public int GetFamousDoctorsByAccounts(List<string> doctorStatuses, ref List<FamousDoctor> doctors)
+        public int GetFamousDoctorsByAccounts(List<string> accounts, ref List<FamousDoctor> doctors)
         {
             if (doctors == null)
             {
@@ -411,17 +411,17 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             }
             try
             {
-                if(doctorStatuses == null || doctorStatuses.Count <= 0)
+                if(accounts == null || accounts.Count <= 0)
                 {
                     FTLog.Instance.WriteLog("获取名医 doctorStatuses==null||doctorStatuses.Count <= 0");
                     return -103;
                 }
                 int count = 99;
-                int loops = doctorStatuses.Count % count == 0 ? doctorStatuses.Count / count : doctorStatuses.Count / count + 1;
+                int loops = accounts.Count % count == 0 ? accounts.Count / count : accounts.Count / count + 1;
                 for (int i = 0; i < loops; i++)
                 {
                     List<FamousDoctor> docs = new List<FamousDoctor>();
-                    GetDoctorsDetail(doctorStatuses.Skip(i * count).Take(count).ToList(), ref docs);
+                    GetDoctorsDetail(accounts.Skip(i * count).Take(count).ToList(), ref docs);
                     if (docs != null)
                     {
                         foreach (FamousDoctor doc in docs)
@@ -789,14 +789,14 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             {
                 return null;
             }
-            List<ResponseEntry.DoctorStatus> doctorStatusInle = doctorStatuses.FindAll(delegate(ResponseEntry.DoctorStatus d)
+            List<ResponseEntry.DoctorStatus> doctorStatusIdle = doctorStatuses.FindAll(delegate(ResponseEntry.DoctorStatus d)
             {
                 return d.status == 0;
             });
 
-            if (doctorStatusInle != null && doctorStatusInle.Count > 0)
+            if (doctorStatusIdle != null && doctorStatusIdle.Count > 0)
             {
-                return GetRandomDoctorStatus(doctorStatusInle);
+                return GetRandomDoctorStatus(doctorStatusIdle);
             }
 
             List<ResponseEntry.DoctorStatus> doctorStatusBusy = doctorStatuses.FindAll(delegate(ResponseEntry.DoctorStatus d)
