@@ -507,7 +507,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
                     // empty key list still returns the server's result code.
                     return -102;
                 }
-                return Convert.ToInt32(rspCgf.resultCode);
+                return rspCgf.resultCode;
             }
             catch (Exception ex)
             {
