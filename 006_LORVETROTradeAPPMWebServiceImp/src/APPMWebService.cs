@@ -413,7 +413,7 @@ namespace LORVETRO.Trade.APPMWebServiceImp
             {
                 if(accounts == null || accounts.Count <= 0)
                 {
-                    FTLog.Instance.WriteLog("获取名医 doctorStatuses==null||doctorStatuses.Count <= 0");
+                    FTLog.Instance.WriteLog("获取名医 accounts==null||accounts.Count <= 0");
                     return -103;
                 }
                 int count = 99;
