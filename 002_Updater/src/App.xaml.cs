@@ -14,13 +14,13 @@ namespace Updater
             {
                 UpdateLog.GetLog().WriteLog("Updater Started");
 
-                string downLoadUrl = string.Empty;
-                string windowType = string.Empty;
+                string programName = string.Empty;
+                string programType = string.Empty;
                 long storeId = 0;
                 if (e.Args.Length >= 2)
                 {
-                    downLoadUrl = e.Args[0];
-                    windowType = e.Args[1];
+                    programName = e.Args[0];
+                    programType = e.Args[1];
                 }
                 if (e.Args.Length >= 3)
                 {
@@ -30,7 +30,7 @@ namespace Updater
                         storeId = Convert.ToInt64(storeparam);
                     }
                 }
-                MainWindow main = new MainWindow(downLoadUrl,windowType,storeId);
+                MainWindow main = new MainWindow(programName,programType,storeId);
                 main.Show();
             }
             catch (Exception ex)
