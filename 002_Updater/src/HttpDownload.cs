@@ -31,7 +31,7 @@ namespace Updater
         {
             if (mPerCall != null)
             {
-                double nPer = (double)nCurrent / (double)nTotal * 100;
+                double nPer = (double)nCurrent / nTotal * 100;
                 dSpeed = (nCurrent - nLast) / 1024.0;
                 mPerCall(nPer, dSpeed);
                 nLast = nCurrent;
@@ -62,7 +62,7 @@ namespace Updater
 
         public bool DownloadFile(string sDownUrl, string strFileName)
         {
-            bool bFlag = false;
+            bool bDownloaded = false;
             long nDown = 0;
             FileStream fs = null;
             nCurrent = 0;
@@ -130,15 +130,15 @@ namespace Updater
                 }
 
                 fs.Close();
-                bFlag = (nCurrent == nTotal);
+                bDownloaded = (nCurrent == nTotal);
             }
             catch (Exception e)
             {
                 fs.Close();
-                bFlag = false;
+                bDownloaded = false;
             }
             tmProgress.Stop();
-            return bFlag;
+            return bDownloaded;
         }
     }
 }
