@@ -21,7 +21,7 @@ namespace Updater
         string programeName = String.Empty;
         string programType = String.Empty; 
         string currentVersion = String.Empty;
-        string filePath = "";
+        string fileUrl = "";
         string fileVersion = "";
         string nowVersion = "";
         long storeId;
@@ -286,10 +286,10 @@ namespace Updater
                     KillMain(this.programeName);
                     this.Show();
                     ShowProgress();
-                    filePath = v.fileUrl;
+                    fileUrl = v.fileUrl;
                     fileVersion = v.version;
 
-                    if (filePath != null)
+                    if (fileUrl != null)
                     {
                         //下载新版本  
                         if (!Directory.Exists(baseDirectory + "Update"))
@@ -391,8 +391,8 @@ namespace Updater
             try
             {
                 download.SetPercentCall(PercentCallBack);
-                string fileName = System.IO.Path.GetFileName(filePath);
-                if (download.DownloadFile(filePath, baseDirectory + "Update\\" + fileName))
+                string fileName = System.IO.Path.GetFileName(fileUrl);
+                if (download.DownloadFile(fileUrl, baseDirectory + "Update\\" + fileName))
                 {
                     this.Dispatcher.BeginInvoke(new EventVoid(ShowLoad),  new object[] {});
                     this.Dispatcher.BeginInvoke(new EventShowTip(ShowTip), new object[] { "备份中..." });
