@@ -45,19 +45,19 @@ namespace Updater
 
         private void SaveExceptionFolder(out string Folder)
         {
-            string s = System.DateTime.Now.ToShortDateString();
-            if (!Directory.Exists(GetSaveFolder + "" + s))
+            string date = System.DateTime.Now.ToShortDateString();
+            if (!Directory.Exists(GetSaveFolder + "" + date))
             {
                 try
                 {
-                    Directory.CreateDirectory(GetSaveFolder + "" + s);
+                    Directory.CreateDirectory(GetSaveFolder + "" + date);
                 }
                 catch (Exception e)
                 {
                     throw e;
                 }
             }
-            Folder = GetSaveFolder + "" + s;
+            Folder = GetSaveFolder + "" + date;
         }
 
         private string GetSaveFolder
