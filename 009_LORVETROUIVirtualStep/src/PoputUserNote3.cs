@@ -25,19 +25,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                bool b = true;
+                bool isShowQrcode = true;
                 try
                 {
-                    var c = GetFlowResource("IsShowQrcode");
-                    if (c != null)
+                    var value = GetFlowResource("IsShowQrcode");
+                    if (value != null)
                     {
-                        b= (bool)c;
+                        isShowQrcode = (bool)value;
                     }
                 }
                 catch (Exception ex)
                 {                   
                 }
-                return b;
+                return isShowQrcode;
             }
         }
         /// <summary>
@@ -48,19 +48,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                bool b = false;
+                bool isRealNameRegister = false;
                 try
                 {
-                    var c = GetFlowResource("IsRealNameRegister");
-                    if (c != null)
+                    var value = GetFlowResource("IsRealNameRegister");
+                    if (value != null)
                     {
-                        b = (bool)c;
+                        isRealNameRegister = (bool)value;
                     }
                 }
                 catch (Exception ex)
                 {
                 }
-                return b;
+                return isRealNameRegister;
             }
         }
 
@@ -75,9 +75,9 @@ namespace LORVETRO.UI.VirtualStep
             un3.isShowQrcode = IsShowQrcode;
             un3.isRealNameRegister = IsRealNameRegister;
 
-            bool? d =un3.ShowDialog();
+            bool? result = un3.ShowDialog();
             // "is true" treats a null dialog result the same as false.
-            if (d is true)
+            if (result is true)
             {
                 OnNextRequest();
             }

@@ -21,9 +21,9 @@ namespace LORVETRO.UI.VirtualStep
             un4 = new UserNotes4();
 
 
-            bool? d =un4.ShowDialog();
+            bool? result = un4.ShowDialog();
             // A null or false result both lead to OnBackRequest.
-            if (d is true)
+            if (result is true)
             {
                 OnNextRequest();
             }

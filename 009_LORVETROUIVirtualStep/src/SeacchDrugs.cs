@@ -20,20 +20,20 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                bool flag = false;
+                bool isCanSkip = false;
                 try
                 {
-                    var r = GetFlowResource("IsCanSkip");
-                    if (r != null)
+                    var value = GetFlowResource("IsCanSkip");
+                    if (value != null)
                     {
-                        flag = (bool)r;
+                        isCanSkip = (bool)value;
                     }
                 }
                 catch(Exception ex)
                 {
                     ;
                 }
-                return flag;
+                return isCanSkip;
             }
         }
 
@@ -44,8 +44,8 @@ namespace LORVETRO.UI.VirtualStep
             chooseDrugWindow.isCanSkip = IsCanSkip;
 
            // Blocks until the window closes; a null result is treated as a cancel.
-           bool?flag=chooseDrugWindow.ShowDialog();
-            if (flag is true)
+           bool? result = chooseDrugWindow.ShowDialog();
+            if (result is true)
             {
                 OnNextRequest();
             }
