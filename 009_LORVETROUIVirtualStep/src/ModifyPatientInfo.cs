@@ -36,7 +36,7 @@ namespace LORVETRO.UI.VirtualStep
             modifyWindow.IdentityError = IdentityError;
             // ShowDialog blocks until the window closes, so OnBackRequest below runs only after
             // the user leaves the dialog.
-            bool?d = modifyWindow.ShowDialog();
+            modifyWindow.ShowDialog();
             OnBackRequest();
         }
 

@@ -75,7 +75,6 @@ namespace LORVETRO.UI.VirtualStep
                 // picker must return parsable text.
                 DateTime startdt = DateTime.Parse(startDate);
                 DateTime enddt = DateTime.Parse(endDate);
-                DateTime now = new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day); 
                 if (CheckDate(startdt,enddt))
                 { 
                     // The raw strings are stored, not the parsed values, because the StartDate and
