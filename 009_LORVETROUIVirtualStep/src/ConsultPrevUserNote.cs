@@ -20,19 +20,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                var d = false;
+                var isDirect = false;
                 try
                 {
                     var tmp = GetFlowResource("IsDirectRealNameAuthentication");
                     if (tmp != null)
                     {
-                        d = (bool)tmp;    // 有值
+                        isDirect = (bool)tmp;    // 有值
                     }
                 }
                 catch (System.Exception)
                 {
                 }
-                return d;
+                return isDirect;
             }
         }
 

@@ -31,19 +31,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                var d = false;
+                var isHaveMac = false;
                 try
                 {
                     var tmp = GetFlowResource("IsHaveMac");
                     if (tmp != null)
                     {
-                        d = (bool)tmp;    // 有值
+                        isHaveMac = (bool)tmp;    // 有值
                     }
                 }
                 catch (Exception)
                 {
                 }
-                return d;
+                return isHaveMac;
             }
         }
 
@@ -51,19 +51,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                var d = false;
+                var isWestern = false;
                 try
                 {
                     var tmp = GetFlowResource("IsWestern");
                     if (tmp != null)
                     {
-                        d = (bool)tmp;    // 有值
+                        isWestern = (bool)tmp;    // 有值
                     }
                 }
                 catch (Exception)
                 {
                 }
-                return d;
+                return isWestern;
             }
         }
 
@@ -110,7 +110,7 @@ namespace LORVETRO.UI.VirtualStep
         /// Returns null, not an empty list, for no drugs, and that null is still sent to
         /// SelectedDrugSubmit.
         /// </summary>
-        private System.Collections.Generic.List<PcDrug> ConvertDrugToPcDrug(List<JiangSuMedicalInsuranceDrug> drugs)
+        private List<PcDrug> ConvertDrugToPcDrug(List<JiangSuMedicalInsuranceDrug> drugs)
         {
             if (drugs == null || drugs.Count == 0)
             {
@@ -141,7 +141,7 @@ namespace LORVETRO.UI.VirtualStep
             try
             {
                 var doctorlist = new List<DoctorStatus>();
-                var tmp = new LORVETRO.Trade.APPMWebService.Entries.RequestEntry.GetDoctorsReq()
+                var request = new LORVETRO.Trade.APPMWebService.Entries.RequestEntry.GetDoctorsReq()
                 {
                     type = 1
                     , online = 1
@@ -150,7 +150,7 @@ namespace LORVETRO.UI.VirtualStep
                     , tcm = (PrescriptionData.Instance.DrugType==1) ? 1:0
                 };
 
-                if (APPMWebService.Instance.GetDocrotStatus("getYibaoDoctors", tmp, ref doctorlist) != 0)
+                if (APPMWebService.Instance.GetDocrotStatus("getYibaoDoctors", request, ref doctorlist) != 0)
                 {
                     return -1;
                 }
