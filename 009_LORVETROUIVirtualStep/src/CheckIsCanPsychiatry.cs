@@ -51,10 +51,10 @@ namespace LORVETRO.UI.VirtualStep
             // 精神病医生 会诊 需检查 操作药店对精神病 权限
             if (ConsultBusinessDmn.Instance.IsCurPsychiatry)
             {
-                DrugStore drugInfo = new DrugStore();
-                if (APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, ref drugInfo) == 0)
+                DrugStore drugStore = new DrugStore();
+                if (APPMWebService.Instance.GetStoreInfoByStoreId(RequestCachData.Instance.storeID, ref drugStore) == 0)
                 {
-                    if (!StoreInfoDmn.Instance.IsOpenPsychiatry(drugInfo.psychiatry))
+                    if (!StoreInfoDmn.Instance.IsOpenPsychiatry(drugStore.psychiatry))
                     {
                         PromptWindow2.Instance.SetPromptText("未开通此类咨询服务！");
                         // Goes back only when the store record was read and says psychiatry is not
