@@ -45,19 +45,19 @@ namespace LORVETRO.UI.VirtualStep
         {
             get
             {
-                Window w = null;
+                Window window = null;
                 try
                 {
                     var tmp = GetFlowResource("DoctorDeatilWindow");
                     if (tmp != null)
                     {
-                        w = (Window)tmp;    //有值
+                        window = (Window)tmp;    //有值
                     }
                 }
                 catch (Exception)
                 {
                 }
-                return w;
+                return window;
             }
         }
 

@@ -86,9 +86,9 @@ namespace LORVETRO.UI.VirtualStep
                     List<string> accoutList = new List<string>();
                     accoutList.Add(doctorAccout);
                     List<DoctorInfo> docInfos = new List<DoctorInfo>();
-                    var r = Trade.APPMWebServiceImp.APPMWebService.Instance.GetDoctorsDetail(accoutList, ref docInfos);
+                    var detailResult = Trade.APPMWebServiceImp.APPMWebService.Instance.GetDoctorsDetail(accoutList, ref docInfos);
 
-                    if (r == 0 && docInfos != null && docInfos.Count > 0)
+                    if (detailResult == 0 && docInfos != null && docInfos.Count > 0)
                     {
                         doctorInfo = docInfos[0];
                     }

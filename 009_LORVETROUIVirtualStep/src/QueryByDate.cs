@@ -23,10 +23,10 @@ namespace LORVETRO.UI.VirtualStep
                 DateTime dateTime = DateTime.Now;
                 try
                 {
-                   var r = GetFlowResource("StartDate") as string;
-                    if (!string.IsNullOrEmpty(r))
+                   var dateText = GetFlowResource("StartDate") as string;
+                    if (!string.IsNullOrEmpty(dateText))
                     {
-                        DateTime.TryParse(r,out dateTime);
+                        DateTime.TryParse(dateText,out dateTime);
                     }
 
                 }
@@ -45,10 +45,10 @@ namespace LORVETRO.UI.VirtualStep
                 {
                     // Unlike StartDate, an empty string passes this check; TryParse then sets
                     // dateTime to DateTime.MinValue rather than keeping now.
-                    var r = GetFlowResource("EndDate") as string;
-                    if (r != null)
+                    var dateText = GetFlowResource("EndDate") as string;
+                    if (dateText != null)
                     {
-                        DateTime.TryParse(r, out dateTime);
+                        DateTime.TryParse(dateText, out dateTime);
                     }
 
                 }
