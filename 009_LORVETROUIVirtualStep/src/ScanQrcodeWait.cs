@@ -76,7 +76,7 @@ namespace LORVETRO.UI.VirtualStep
             qrCodeControl.Source = 11;
             // Each run of InitResource adds this handler again; if the same control is reused, one
             // scan fires it more than once.
-            qrCodeControl.ScanQrcodeCallBack += realNameQrcode_ScanQrcodeCallBack;
+            qrCodeControl.ScanQrcodeCallBack += qrCodeControl_ScanQrcodeCallBack;
 
             qrCodeControl.IsShow = true;
             // Only an active previous window is closed here; an inactive one stays open before the
@@ -117,7 +117,7 @@ namespace LORVETRO.UI.VirtualStep
         }
 
         #region 事件处理
-        private void realNameQrcode_ScanQrcodeCallBack(object sender, RoutedEventArgs e)
+        private void qrCodeControl_ScanQrcodeCallBack(object sender, RoutedEventArgs e)
         {
             try
             {
