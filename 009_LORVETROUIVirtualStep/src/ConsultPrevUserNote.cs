@@ -49,7 +49,7 @@ namespace LORVETRO.UI.VirtualStep
             {
                 FTLog.Instance.WriteLog("精神病医生 直接走实名扫码");
                 // The direct real-name path skips the user-agreement branches altogether.
-                ConsultBusinessDmn.Instance.subBusiType = 4;
+                ConsultBusinessDmn.Instance.subBusiType = (int)ConsultScene.PsychiatryConsult;
                 ConsultBusinessDmn.Instance.BusinessType = EntryType.PsychiatryConcert;
                 ConditionNextSkip = "实名认证";
             }
