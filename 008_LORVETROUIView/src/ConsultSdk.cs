@@ -31,7 +31,7 @@ namespace LORVETRO.UI.View
         /// 函数说明： 医生端定制登录。
         /// </summary>
         [DllImport("consult_client_sdk.dll", EntryPoint = "CustomLogin", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int CustomLogin1(string server_ip, int server_port, string name, string mac, string drugstore_id, int need_strategy, string need_druggist_id, int hospital_id, int prescription_checking, int busi_id, string json_str, string device_type, ConsultSdk.ClientEventCallback callback, IntPtr user_data, bool open_heart);
+        private static extern int NativeCustomLogin(string server_ip, int server_port, string name, string mac, string drugstore_id, int need_strategy, string need_druggist_id, int hospital_id, int prescription_checking, int busi_id, string json_str, string device_type, ConsultSdk.ClientEventCallback callback, IntPtr user_data, bool open_heart);
 
         /// <summary>
         /// 函数说明： 医生端注销登录。
@@ -160,9 +160,9 @@ namespace LORVETRO.UI.View
                     need_druggist_id, hospital_id, prescription_checking, busi_id, json_str, device_type, user_data, open_heart) + "}");
             // The private entry point is the native CustomLogin; this wrapper only adds logging
             // around it.
-            int num = ConsultSdk.CustomLogin1(server_ip, server_port, name, mac, drugstore_id, need_strategy, need_druggist_id, hospital_id, prescription_checking, busi_id, json_str, device_type, callback, user_data, open_heart);
-            FTLog.Instance.WriteLog(string.Format("ConsultSdk CustomLogin result={0}", num));
-            return num;
+            int ret = ConsultSdk.NativeCustomLogin(server_ip, server_port, name, mac, drugstore_id, need_strategy, need_druggist_id, hospital_id, prescription_checking, busi_id, json_str, device_type, callback, user_data, open_heart);
+            FTLog.Instance.WriteLog(string.Format("ConsultSdk CustomLogin result={0}", ret));
+            return ret;
         }
 
         /// <summary>
@@ -172,33 +172,33 @@ namespace LORVETRO.UI.View
         {
             // A negative result means failure; each retry stops the camera first and then tries a
             // smaller fixed size with the same frame rate.
-            int num = ConsultSdk.CustomPhotoStart(hwnd, width, height, frame_rate);
-            if (num < 0)
+            int ret = ConsultSdk.CustomPhotoStart(hwnd, width, height, frame_rate);
+            if (ret < 0)
             {
                 ConsultSdk.CustomPhotoStop();
                 // The fallback sizes are 1280x720, then 720x480, then 640x480; the caller's size
                 // is tried only on the first attempt.
-                num = ConsultSdk.CustomPhotoStart(hwnd, 1280, 720, frame_rate);
-                if (num < 0)
+                ret = ConsultSdk.CustomPhotoStart(hwnd, 1280, 720, frame_rate);
+                if (ret < 0)
                 {
                     ConsultSdk.CustomPhotoStop();
-                    // This test always holds because the outer branch already checked num < 0, so
+                    // This test always holds because the outer branch already checked ret < 0, so
                     // the 720x480 and 640x480 attempts run whenever 1280x720 fails.
-                    if (num < 0)
+                    if (ret < 0)
                     {
                         ConsultSdk.CustomPhotoStop();
-                        num = ConsultSdk.CustomPhotoStart(hwnd, 720, 480, frame_rate);
-                        if (num < 0)
+                        ret = ConsultSdk.CustomPhotoStart(hwnd, 720, 480, frame_rate);
+                        if (ret < 0)
                         {
                             ConsultSdk.CustomPhotoStop();
-                            num = ConsultSdk.CustomPhotoStart(hwnd, 640, 480, frame_rate);
+                            ret = ConsultSdk.CustomPhotoStart(hwnd, 640, 480, frame_rate);
                         }
                     }
                 }
             }
             // A negative value here means all four sizes failed; the camera is left stopped only
             // after the failures before the last attempt.
-            return num;
+            return ret;
         }
     }
 }

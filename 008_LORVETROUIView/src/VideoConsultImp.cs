@@ -124,11 +124,11 @@ namespace LORVETRO.UI.View
                     // Fixed call settings: 640x480 at 15 fps, video bitrate 131072 (128 x 1024),
                     // no crop, 16000 Hz mono audio at 32768 (32 x 1024), with the native default
                     // camera and stretch flags.
-                    int num = ConsultSdk.CustomStartVideoIntercom(_localHandle, _remoteHandle, 640, 480, 15, 131072, 0, 0, 16000, 1, 32768);
-                    FTLog.Instance.WriteLog(string.Format("VideoConsultImp ConsultSdk.CustomStartVideoIntercom result={0}", num));
-                    if (num < 0)
+                    int ret = ConsultSdk.CustomStartVideoIntercom(_localHandle, _remoteHandle, 640, 480, 15, 131072, 0, 0, 16000, 1, 32768);
+                    FTLog.Instance.WriteLog(string.Format("VideoConsultImp ConsultSdk.CustomStartVideoIntercom result={0}", ret));
+                    if (ret < 0)
                     {
-                        FTLog.Instance.WriteLog(string.Format("VideoConsultImp StartVideo result == {0}", num));
+                        FTLog.Instance.WriteLog(string.Format("VideoConsultImp StartVideo result == {0}", ret));
                         return false;
                     }
                     // Visibility must be set on the UI thread; Invoke blocks until the lambda
@@ -198,9 +198,9 @@ namespace LORVETRO.UI.View
                     // parameters send a null message to the SDK.
                     customMsg = (string)paramters["CustomMsg"];
                 }
-                int num = ConsultSdk.CustomSendCustomMsg(customMsg);
-                FTLog.Instance.WriteLog(string.Format("VideoConsultImp PharmacistPushDrug result={0}", num));
-                if (num < 0)
+                int ret = ConsultSdk.CustomSendCustomMsg(customMsg);
+                FTLog.Instance.WriteLog(string.Format("VideoConsultImp PharmacistPushDrug result={0}", ret));
+                if (ret < 0)
                 {
                     result = false;
                 }
