@@ -80,14 +80,14 @@ namespace LORVETRO.UI.View
                     {
                         try
                         {
-                            var c = JsonDeal.JsonToObject<FTDoctorRsp<string>>(callbackData.json_val);
-                            if (c != null)
+                            var doctorRsp = JsonDeal.JsonToObject<FTDoctorRsp<string>>(callbackData.json_val);
+                            if (doctorRsp != null)
                             {
                                 FTLog.Instance.WriteLog(string.Format("ConsultVideoControl.xaml.cs  PharmacistEvent.CE_CUSTOM_MSG  cmdType=={0}",
-                                    c.cmdType));
+                                    doctorRsp.cmdType));
                                 // Only command type 1 opens the direct link; other command types
                                 // are only logged.
-                                if (c.cmdType == 1)
+                                if (doctorRsp.cmdType == 1)
                                 {
                                     Dictionary<string, object> screenDic = new Dictionary<string, object>();
                                     screenDic.Add("local", local.Handle);
