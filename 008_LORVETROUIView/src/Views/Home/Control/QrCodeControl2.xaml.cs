@@ -217,15 +217,15 @@ namespace LORVETRO.UI.View.Views.Home.Control
                 {
                     PraseWsClientMessage(ea);
                 },
-                delegate (string p)
+                delegate (string status)
                 {
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        FTLog.Instance.WriteLog("QrCodeControl2 ConnectWs eventErrHandler info:" + p, FTLogTypeEnum.NLog);
-                        if(p == "0")
+                        FTLog.Instance.WriteLog("QrCodeControl2 ConnectWs eventErrHandler info:" + status, FTLogTypeEnum.NLog);
+                        if(status == "0")
                         {
                             //连接成功
-                        } else if(p == "1")
+                        } else if(status == "1")
                         {
                             ShowFailConnection();
                             // After a failed connection the QR code is hidden, so no one scans a
