@@ -159,10 +159,10 @@ namespace LORVETRO.UI.View.Views.Home
         /// </summary>
         public static PromptWindow4 getExitProgramWindow()
         {
-            PromptWindow4 Instance = new PromptWindow4();
-            Instance.isModal = true;
-            Instance.HideCloseBtn();
-            return Instance;
+            PromptWindow4 window = new PromptWindow4();
+            window.isModal = true;
+            window.HideCloseBtn();
+            return window;
         }
         /// <summary>
         /// Non-modal instances are only hidden and kept, while modal instances are closed and their
