@@ -132,7 +132,7 @@ namespace LORVETRO.UI.View.Views.Home
                 // runs after a confirm.
                 ButtonClickCallBack();
             }
-            DialogResult = true; ;
+            DialogResult = true;
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)
