@@ -18,7 +18,7 @@ namespace LORVETRO.UI.View
         /// </summary>
         public object Type
         {
-            get { return (object)this.GetValue(TypeProperty); }
+            get { return this.GetValue(TypeProperty); }
             set { this.SetValue(TypeProperty, value); }
         }
         /// <summary>
@@ -30,9 +30,9 @@ namespace LORVETRO.UI.View
         {
             // Compares string forms, so an int 3 and a string "3" count as a match; as in the
             // CardType handler, two null or empty values do not match.
-            var isAppend = !string.IsNullOrEmpty(control.Type?.ToString())
+            var isChecked = !string.IsNullOrEmpty(control.Type?.ToString())
                 && string.Equals(control.Type?.ToString(), control.CardType?.ToString());
-            if (isAppend)
+            if (isChecked)
             {
                 control.OnChecked();
             }
@@ -53,7 +53,7 @@ namespace LORVETRO.UI.View
         /// </summary>
         public object CardType
         {
-            get { return (object)this.GetValue(CardTypeProperty); }
+            get { return this.GetValue(CardTypeProperty); }
             set { this.SetValue(CardTypeProperty, value); }
         }
         /// <summary>
@@ -69,11 +69,11 @@ namespace LORVETRO.UI.View
             var cardType = control.CardType?.ToString();
             // An empty or null value on either side always leaves the card unchecked, even when
             // both are empty.
-            var isAppend = !string.IsNullOrEmpty(type)
+            var isChecked = !string.IsNullOrEmpty(type)
                 && !string.IsNullOrEmpty(cardType)
                 && type == cardType;
 
-            if (isAppend)
+            if (isChecked)
             {
                 control.OnChecked();
             }
@@ -85,7 +85,7 @@ namespace LORVETRO.UI.View
         /// <summary>
         /// 不能赋值成url路径
         /// </summary>
-        public static readonly DependencyProperty CheckedImageSourceProperty = DependencyProperty.Register("CheckedImageSource", typeof(string), typeof(CardCheckControl), new PropertyMetadata((object)null, ProxyMethod(OnCheckedImageSourceChanged)));
+        public static readonly DependencyProperty CheckedImageSourceProperty = DependencyProperty.Register("CheckedImageSource", typeof(string), typeof(CardCheckControl), new PropertyMetadata(null, ProxyMethod(OnCheckedImageSourceChanged)));
 
         public string CheckedImageSource
         {
@@ -95,7 +95,7 @@ namespace LORVETRO.UI.View
         /// <summary>
         /// 不能赋值成url路径
         /// </summary>
-        public static readonly DependencyProperty UnCheckedImageSourceProperty = DependencyProperty.Register("UnCheckedImageSource", typeof(string), typeof(CardCheckControl), new PropertyMetadata((object)null, ProxyMethod(OnUnCheckedImageSourceChanged)));
+        public static readonly DependencyProperty UnCheckedImageSourceProperty = DependencyProperty.Register("UnCheckedImageSource", typeof(string), typeof(CardCheckControl), new PropertyMetadata(null, ProxyMethod(OnUnCheckedImageSourceChanged)));
 
         public string UnCheckedImageSource
         {
@@ -145,9 +145,9 @@ namespace LORVETRO.UI.View
         {
             return (d, e) =>
             {
-                var model = d as CardCheckControl;
-                if (model == null) return;
-                targetMethod(model, e);
+                var control = d as CardCheckControl;
+                if (control == null) return;
+                targetMethod(control, e);
             };
         }
 
