@@ -13,7 +13,7 @@ namespace LORVETRO.UI.View
     /// </summary>
     public partial class DatePicker : UserControl, INotifyPropertyChanged
     {
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         private DateTime _displayDate = DateTime.Now;
 
