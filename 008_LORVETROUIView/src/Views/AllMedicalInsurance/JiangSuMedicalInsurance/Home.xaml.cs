@@ -300,7 +300,7 @@ namespace LORVETRO.UI.View.Views.AllMedicalInsurance.JiangSuMedicalInsurance
             return null;
         }
 
-        private void Border_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Border_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
         }
     }
