@@ -161,11 +161,11 @@ namespace LORVETRO.Domain
             }
             return null;
         }
-        private string seeeionId;
+        private string sessionId;
         public string SessionId
         {
-            get { return seeeionId; }
-            set { seeeionId = value; }
+            get { return sessionId; }
+            set { sessionId = value; }
         }
 
         /// <summary>
@@ -182,8 +182,8 @@ namespace LORVETRO.Domain
             string type = null;
             if (req is WeChatCreateQcCodeReq)
             {
-                WeChatCreateQcCodeReq r = (req as WeChatCreateQcCodeReq);
-                type = r?.type;
+                WeChatCreateQcCodeReq r = req as WeChatCreateQcCodeReq;
+                type = r.type;
 
                 // A MAC in the wrong format is sent as an empty string, not omitted.
                 r.mac = MACHelper.IsCorrectFormat(RequestCachData.Instance.MacId) ? RequestCachData.Instance.MacId : "";
@@ -247,13 +247,13 @@ namespace LORVETRO.Domain
             return false;
         }
 
-        private bool ExecWCOTrade(object dic,string type,out Result<WCOAResult> rsp)
+        private bool ExecWCOTrade(object req,string type,out Result<WCOAResult> rsp)
         {
             ITradeInterface initiator = TradeIocFactory.GetTradeServiceInstance() as ITradeInterface;
             rsp = new Result<WCOAResult>();
             try
             {
-                WeChatCreateQcCodeReq r = dic as WeChatCreateQcCodeReq;
+                WeChatCreateQcCodeReq r = req as WeChatCreateQcCodeReq;
                 if (r != null)
                 {
                     r.type = type;
@@ -261,8 +261,7 @@ namespace LORVETRO.Domain
                     // takes effect without a restart.
                     r.version = ConfigSetting.GetValue(ApParam.ConfigFileName, "WeChatQrocdeVersion");
                 }
-                string mac = MACHelper.IsCorrectFormat(RequestCachData.Instance.MacId) ? RequestCachData.Instance.MacId : "";
-                r.mac = mac;
+                r.mac = MACHelper.IsCorrectFormat(RequestCachData.Instance.MacId) ? RequestCachData.Instance.MacId : "";
 
                 Result<string> data = new Result<string>();
                 initiator.ExcTrade("WeChatOfficialService", "createCode",r, ref data);
@@ -444,8 +443,6 @@ namespace LORVETRO.Domain
         public double GetQrCodeControlWidth(double srcWidth)
         {
             double result = srcWidth;
-            // mRate is computed but never used.
-            double mRate = SystemParameters.PrimaryScreenHeight / SystemParasContainer.Instance.MainWindowHeight;
             double mWindowRate = SystemParameters.PrimaryScreenHeight / SystemParameters.PrimaryScreenWidth;
             if (SystemParameters.PrimaryScreenWidth == 1280 && SystemParameters.PrimaryScreenHeight == 1024)
             {

@@ -1,6 +1,7 @@
 using JalriNix;
 using LORVETRO.Common.DataDefine;
 using LORVETRO.Domain.CacheManager;
+using LORVETRO.Trade;
 
 namespace LORVETRO.Domain.Business
 {
@@ -39,7 +40,7 @@ namespace LORVETRO.Domain.Business
         /// </summary>
         public bool IsCurPsychiatry
         {
-            get { return BusinessType == EntryType.PsychiatryConcert || subBusiType == 4; }
+            get { return BusinessType == EntryType.PsychiatryConcert || subBusiType == (int)ConsultScene.PsychiatryConsult; }
         }
 
         /// <summary>
