@@ -136,7 +136,7 @@ namespace LORVETRO.Domain
                     // Created lazily under the shared lock, so the dictionary exists before any
                     // read or write.
                     if (images == null)
-                        images = new ConcurrentDictionary<string, BitmapImage>(); ;
+                        images = new ConcurrentDictionary<string, BitmapImage>();
                 }
                 return images;
             }
